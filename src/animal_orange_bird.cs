@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class animal_orange_bird : MonoBehaviour
+{
+    [SerializeField]
+    Vector3 endPosition;
+
+    /// <summary>
+    /// Inside FixedUpdate, Time.deltaTime is the fixed step, so the bird moves one unit per second.
+    /// </summary>
+    private void FixedUpdate()
+    {
+        // Vector2.MoveTowards drops z, so the position's z becomes 0 every step.
+        transform.position = Vector2.MoveTowards(transform.position, endPosition, Time.deltaTime);
+
+        // MoveTowards lands exactly on the target, so the exact comparison is met on arrival.
+        if (transform.position.y == endPosition.y)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
