@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBullet
+{
+    void Fire(Transform target);
+    void Fire(Vector3 point);
+}

@@ -1,0 +1,42 @@
+// Stands in for Unity Analytics (namespace UnityEngine.Analytics): custom events and user
+// gender / birth year are recorded in public statics and printed; nothing is sent.
+using System.Collections.Generic;
+
+namespace UnityEngine.Analytics
+{
+    public enum Gender { Male, Female, Unknown }
+
+    public static class Analytics
+    {
+        /// <summary>Every custom event sent, in order (parameters null when none were given).</summary>
+        public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
+        public static Gender? UserGender { get; private set; }
+        public static int? UserBirthYear { get; private set; }
+
+        public static void CustomEvent(string customEventName)
+        {
+            CustomEvent(customEventName, null);
+        }
+
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
+            var list = new List<string>();
+            if (eventData != null)
+                foreach (var p in eventData) list.Add(p.Key + "=" + p.Value);
+            Debug.Log("[Analytics] " + customEventName + " {" + string.Join(", ", list) + "}");
+        }
+
+        public static void SetUserGender(Gender gender)
+        {
+            UserGender = gender;
+            Debug.Log("[Analytics] user gender " + gender);
+        }
+
+        public static void SetUserBirthYear(int birthYear)
+        {
+            UserBirthYear = birthYear;
+            Debug.Log("[Analytics] user birth year " + birthYear);
+        }
+    }
+}

@@ -1,0 +1,86 @@
+// Stand-in for UnityEngine.UI and UnityEngine.Events: Canvas, Image, Text and Button keep their
+// state; a Button's onClick holds the persistent calls the scene wires (cloned with the prefab,
+// pointing at the clone's scripts) and the listeners scripts add at run time.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        /// <summary>An object, or an int, float, string or bool, as the inspector allows.</summary>
+        public object argument;
+    }
+
+    [Serializable]
+    public class UnityEvent
+    {
+        public List<PersistentCall> persistentCalls = new List<PersistentCall>();
+        [NonSerialized] List<Action> listeners = new List<Action>();
+        public void AddListener(Action call) { (listeners ??= new List<Action>()).Add(call); }
+        public void RemoveListener(Action call) { listeners?.Remove(call); }
+        public void RemoveAllListeners() { listeners?.Clear(); }
+        /// <summary>What the editor's inspector would wire: a method of a script, with an optional object argument.</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        }
+        public void Invoke()
+        {
+            foreach (PersistentCall call in persistentCalls.ToList())
+            {
+                if (call.target == null) continue;
+                var method = Engine.FindMethod(call.target.GetType(), call.methodName, call.argument == null ? 0 : 1);
+                if (method == null) { Debug.LogError("No method " + call.methodName + " on " + call.target); continue; }
+                try { method.Invoke(call.target, call.argument == null || method.GetParameters().Length == 0 ? new object[0] : new object[] { call.argument }); }
+                catch (System.Reflection.TargetInvocationException ex) when (call.target is MonoBehaviour mb) { Engine.Report(mb, call.methodName, ex.InnerException); }
+            }
+            foreach (Action a in (listeners ?? new List<Action>()).ToList()) a();
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public TextAnchor alignment;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public Events.UnityEvent onClick = new Events.UnityEvent();
+        /// <summary>A player's click: only an interactable, active and enabled button answers.</summary>
+        public void Click()
+        {
+            if (interactable && enabled && gameObject.activeInHierarchy) onClick.Invoke();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the _2dxFX_Clipping sprite effect: it keeps the clip amounts the game sets.
+using UnityEngine;
+
+public class _2dxFX_Clipping : MonoBehaviour
+{
+    public float _ClipLeft;
+    public float _ClipRight;
+    public float _ClipUp;
+    public float _ClipDown;
+}
