@@ -99,11 +99,9 @@ public static class LevelScene
         }
 
         // Enemies, bosses and minions.
-        var waveEnemies = new GameObject[row.Waves.Length];
-        for (int w = 0; w < row.Waves.Length; w++)
-            waveEnemies[w] = w % 2 == 0
-                ? EnemyPrefab("Orc", row.EnemyHp, row.EnemyAttack, 1f, EnemyType.normal)
-                : EnemyPrefab("Brute", row.EnemyHp * 3 / 2, row.EnemyAttack + 2, 0.7f, EnemyType.normal);
+        GameObject orc = EnemyPrefab("Orc", row.EnemyHp, row.EnemyAttack, 1f, EnemyType.normal);
+        GameObject brute = EnemyPrefab("Brute", row.EnemyHp * 3 / 2, row.EnemyAttack + 2, 0.7f, EnemyType.normal);
+        GameObject[] waveEnemies = row.Waves.Select((_, w) => w % 2 == 0 ? orc : brute).ToArray();
         GameObject boss = EnemyPrefab(story ? "FinalBoss" : "Boss", row.BossHp, row.BossAttack, story ? 0.6f : 0.8f,
             story ? EnemyType.finalboss : EnemyType.boss);
         GameObject minion = EnemyPrefab("Minion", row.EnemyHp / 2, row.EnemyAttack / 2, 1.2f, EnemyType.normal);
@@ -159,11 +157,11 @@ public static class LevelScene
         if (story)
         {
             Build.Add<GameManager>(gameManagerObject,
-                ("enemyBossMinions", new[] { minion, waveEnemies[0], waveEnemies[1] }),
-                ("finalBossWayPoints", Route("FinalBossRoute", V(22, -1.5f), V(22, -1.5f), V(18, -1.5f), V(12.8f, -1.5f))),
-                ("finalBossMinionWayPoints1", Route("MinionRoute1", V(20, 1), V(20, 1), V(13, -1))),
-                ("finalBossMinionWayPoints2", Route("MinionRoute2", V(20, -3.5f), V(20, -3.5f), V(13, -2))));
-            Story(cart, sites.transform, towers, powerAnim, dragCamera, music, new[] { godDock, towerDock }, heroButton, heroPowers);
+                ("enemyBossMinions", new[] { minion, orc, brute }),
+                ("finalBossWayPoints", Route("FinalBossRoute", V(22, -1.5f), V(22, -1.5f), V(21.9f, -1.5f), V(18, -1.5f), V(12.8f, -1.5f))),
+                ("finalBossMinionWayPoints1", Route("MinionRoute1", V(20, 1), V(20, 1), V(19.9f, 1), V(13, -1))),
+                ("finalBossMinionWayPoints2", Route("MinionRoute2", V(20, -3.5f), V(20, -3.5f), V(19.9f, -3.5f), V(13, -2))));
+            Story(cart, sites.transform, towers, powerAnim, music, new[] { godDock, towerDock }, heroButton, heroPowers);
         }
     }
 
@@ -302,7 +300,9 @@ public static class LevelScene
     {
         return Build.Prefab(() =>
         {
+            // Authored facing left; Enemy.Start turns it to face right, along its path.
             GameObject go = Build.Obj(name);
+            go.transform.localScale = new Vector3(-1, 1, 1);
             go.tag = "Enemy";
             Build.Box(go, 0.6f, 0.8f);
             Sorted(go, false);
@@ -667,8 +667,7 @@ public static class LevelScene
         return dialog;
     }
 
-    static void Story(GameObject cart, Transform sites, GameObject[] towers, Animator powerAnim, DragCamera dragCamera,
-                      GameObject music, GameObject[] docks, GameObject heroButton, GameObject heroPowers)
+    static void Story(GameObject cart, Transform sites, GameObject[] towers, Animator powerAnim, GameObject music, GameObject[] docks, GameObject heroButton, GameObject heroPowers)
     {
         Build.Add<KingHorseCart>(cart, ("wayPoints", Route("CartRoute", V(3, -1.5f), V(12, -1.5f))), ("speed", 0.2f));
         for (int s = 0; s < HiddenStorySites.Length; s++)
@@ -686,6 +685,7 @@ public static class LevelScene
         Build.Obj("Guard1", guards.transform, 17.5f, -0.5f).AddComponent<SpriteRenderer>();
         Build.Obj("Guard2", guards.transform, 17.5f, -2.5f).AddComponent<SpriteRenderer>();
         GameObject fleeing = Build.Obj("FleeingBoss", null, 18, -1.5f, active: false);
+        fleeing.transform.localScale = new Vector3(-1, 1, 1);
         fleeing.AddComponent<SpriteRenderer>();
         Animator fleeAnim = Clips(fleeing, "Idle", ("Idle", 1f, true), ("Walk", 1f, true));
         var flee = Build.Add<DummyFinalBossFlee>(fleeing, ("anim", fleeAnim));
