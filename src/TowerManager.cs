@@ -21,9 +21,8 @@ public class TowerManager : Singleton<TowerManager> {
 		if(Input.GetMouseButtonDown(0)){
 			Vector2 rayPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hit = Physics2D.Raycast(rayPoint, Vector2.zero);
-			// Sites are retagged BuiltSiteFull after building, so each takes one tower. Only a tower
-			// being dragged (its sprite showing) is placed; a plain tap on a site opens its panel.
-			if (hit.collider != null && hit.collider.tag == "BuiltSite" && spriteRenderer.enabled) {
+			// Sites are retagged BuiltSiteFull after building, so each takes one tower.
+			if (hit.collider != null && hit.collider.tag == "BuiltSite") {
                 placeTower(hit);
 			}
 		}
