@@ -181,15 +181,14 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             if (go.isPrefab || building) return;
-            foreach (GameObject g in Hierarchy(go).ToList())
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
             {
-                if (g != go && !g.activeSelf) continue;
-                foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
-                {
-                    coroutines.RemoveAll(c => c.owner == mb);
-                    if (mb.enabled && mb.awoken) Send(mb, "OnDisable");
-                }
+                coroutines.RemoveAll(c => c.owner == mb);
+                if (mb.enabled && mb.awoken) Send(mb, "OnDisable");
             }
+            // Children that were inactive already were not active in the hierarchy either.
+            foreach (Transform child in go.transform.children.ToList())
+                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
 
         /// <summary>Unity fills serialized fields of serializable classes, so they are never null.</summary>

@@ -104,7 +104,7 @@ namespace UnityEngine
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                     if (live[i].gameObject != live[j].gameObject && live[i].Overlaps(live[j]))
-                        now.Add((live[i], live[j]));
+                        now.Add(live[i].id < live[j].id ? (live[i], live[j]) : (live[j], live[i]));
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Notify(pair, "OnTriggerEnter2D");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
                 if (!pair.Item1.destroyed && !pair.Item2.destroyed) Notify(pair, "OnTriggerExit2D");

@@ -32,6 +32,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        static int created;
+        internal readonly int id = ++created;
         string objectName = "";
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
