@@ -84,6 +84,11 @@ namespace UnityEngine
             Input.touchList.Clear();
             EventSystems.EventSystem.pointerOverUI = false;
             PlayerPrefs.Unload();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Screen.width = 1920;
+            Screen.height = 1080;
+            Facebook.Unity.FB.IsInitialized = false;
+            Facebook.Unity.AccessToken.CurrentAccessToken = null;
         }
     }
 
