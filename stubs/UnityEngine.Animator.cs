@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     /// <summary>A host-given clip of one state.</summary>
     public class AnimationClipInfo
@@ -27,25 +27,18 @@ namespace UnityEngine
         internal string state;
         internal float time, length;
         public bool IsName(string name) { return state == name; }
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } }
-        public float length_ { get { return length; } }
     }
-
-    public class RuntimeAnimatorController : Object { }
 
     public class Animator : Behaviour
     {
         public string defaultState = "Idle";
         public AnimatorUpdateMode updateMode;
         public float speed = 1;
-        public RuntimeAnimatorController runtimeAnimatorController;
         /// <summary>Clips and trigger-to-state names, shared by clones as the controller asset is.</summary>
         public Dictionary<string, AnimationClipInfo> clips = new Dictionary<string, AnimationClipInfo>();
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
         [NonSerialized] string current;
         [NonSerialized] float stateTime;
-        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         /// <summary>Every trigger set, in order, for the host to read.</summary>
         [NonSerialized] public readonly List<string> triggersSet = new List<string>();
 
@@ -74,15 +67,7 @@ namespace UnityEngine
             string state = triggerStates.TryGetValue(name, out string s) ? s : name;
             if (state != CurrentState) Enter(state);
         }
-        public void ResetTrigger(string name) { }
         public void Play(string stateName) { if (stateName != CurrentState) Enter(stateName); }
-        public void Play(string stateName, int layer) { Play(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
-        public void SetInteger(string name, int value) { floats[name] = value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
-
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> levels = new Dictionary<string, float>();

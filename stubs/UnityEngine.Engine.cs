@@ -40,7 +40,6 @@ namespace UnityEngine
             Engine.nextHeld = pressed;
         }
         public static void PressKey(KeyCode key) { Engine.pendingKeys.Add(key); }
-        public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
         public static void SetPointerOverUI(bool over) { EventSystems.EventSystem.pointerOverUI = over; }
 
         /// <summary>Sends a message to every script of every active object, as the player does on focus changes.</summary>
@@ -53,11 +52,6 @@ namespace UnityEngine
         }
 
         public static void Step() { Engine.Frame(); }
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames; i++) Engine.Frame();
-        }
 
         /// <summary>Every object of the loaded scenes, the kept ones included.</summary>
         public static IEnumerable<GameObject> Objects() { return Engine.SceneObjects(); }
@@ -374,19 +368,12 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(Predicate<Coroutine> which)
-        {
-            foreach (Coroutine c in coroutines.Where(c => which(c))) c.finished = true;
-            coroutines.RemoveAll(which);
-        }
-
         static bool Ready(Coroutine co)
         {
             switch (co.waiting)
             {
                 case null: return true;
                 case WaitForSeconds _: return Time.time >= co.resumeAt;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= co.resumeAt;
                 case AsyncOperation op: return op.isDone;
                 case Coroutine inner: return inner.finished;
                 default: return true;
@@ -406,7 +393,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waiting = y;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime r) co.resumeAt = Time.unscaledTime + r.seconds;
                 return;
             }
             co.finished = true;

@@ -8,6 +8,5 @@ namespace UnityEngine.EventSystems
         static EventSystem shared;
         public static EventSystem current { get { return shared ??= new EventSystem(); } }
         public bool IsPointerOverGameObject() { return pointerOverUI; }
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
     }
 }

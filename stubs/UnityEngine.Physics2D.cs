@@ -51,23 +51,11 @@ namespace UnityEngine
         internal override float Radius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
     }
 
-    public class PolygonCollider2D : BoxCollider2D { }
-
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public RigidbodyType2D bodyType;
-        public float gravityScale = 1;
-        public bool isKinematic;
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -89,12 +77,10 @@ namespace UnityEngine
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, ~(1 << 2)); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, ~(1 << 2)); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             return new RaycastHit2D { collider = Under(origin, layerMask), point = origin };
         }
-        public static Collider2D OverlapPoint(Vector2 point) { return Under(point, ~(1 << 2)); }
 
         /// <summary>One fixed step: trigger enter and exit messages to every script of both objects.</summary>
         internal static void Step()

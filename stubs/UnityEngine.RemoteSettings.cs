@@ -1,6 +1,6 @@
 // Stands in for Unity Remote Settings (UnityEngine.RemoteSettings). ForceUpdate loads the values
-// from a local flat JSON object file (path in env REMOTE_SETTINGS; no file, no values), lays the
-// values the host gave with Set over them, and raises Updated. Getters answer from what was loaded.
+// from a local flat JSON object file (path in env REMOTE_SETTINGS; no file, no values) and raises
+// Updated. Getters answer from what was loaded.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,14 +14,7 @@ namespace UnityEngine
         public delegate void UpdatedEventHandler();
         public static event UpdatedEventHandler Updated;
 
-        static readonly Dictionary<string, object> hostValues = new Dictionary<string, object>();
         static Dictionary<string, object> values = new Dictionary<string, object>();
-
-        /// <summary>Host setting: a value applied at the next ForceUpdate (over the file's).</summary>
-        public static void Set(string key, object value)
-        {
-            hostValues[key] = value;
-        }
 
         public static void ForceUpdate()
         {
@@ -43,7 +36,6 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var p in hostValues) loaded[p.Key] = p.Value;
             values = loaded;
 
             var list = new List<string>();

@@ -11,15 +11,12 @@ namespace UnityEngine.SceneManagement
         public bool IsValid() { return name != null; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         internal static Scene activeScene;
         public static Scene GetActiveScene() { return activeScene; }
         public static Scene GetSceneByName(string name) { return name == activeScene.name ? activeScene : default(Scene); }
         public static bool SetActiveScene(Scene scene) { return scene.IsValid(); }
-        public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {

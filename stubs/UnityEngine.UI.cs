@@ -22,8 +22,6 @@ namespace UnityEngine.Events
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] List<Action> listeners = new List<Action>();
         public void AddListener(Action call) { (listeners ??= new List<Action>()).Add(call); }
-        public void RemoveListener(Action call) { listeners?.Remove(call); }
-        public void RemoveAllListeners() { listeners?.Clear(); }
         /// <summary>What the editor's inspector would wire: a method of a script, with an optional object argument.</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null)
         {
@@ -53,7 +51,6 @@ namespace UnityEngine.UI
 
     public class Canvas : Behaviour
     {
-        public int sortingOrder;
     }
 
     public class Image : Graphic
@@ -65,8 +62,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Selectable : Behaviour

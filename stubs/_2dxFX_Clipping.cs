@@ -3,8 +3,5 @@ using UnityEngine;
 
 public class _2dxFX_Clipping : MonoBehaviour
 {
-    public float _ClipLeft;
-    public float _ClipRight;
     public float _ClipUp;
-    public float _ClipDown;
 }
