@@ -118,8 +118,8 @@ public static class LevelScene
 
         GameObject gameManagerObject = Build.Obj("GameManager");
         var gameManager = gameManagerObject.AddComponent<GameManager>();
-        UiButton("PauseButton", canvas.transform, "Pause", gameManager, "PauseCurrentLevel");
-        Button speed = UiButton("SpeedButton", canvas.transform, "Speed", gameManager, "SpeedUpGamePlay");
+        UiPrefabs.Button("PauseButton", canvas.transform, "Pause", gameManager, "PauseCurrentLevel");
+        Button speed = UiPrefabs.Button("SpeedButton", canvas.transform, "Speed", gameManager, "SpeedUpGamePlay");
         var speedText = Build.Obj("SpeedText", speed.transform).AddComponent<TextMeshProUGUI>();
         speedText.text = ">>";
 
@@ -188,14 +188,6 @@ public static class LevelScene
         anim.defaultState = defaultState;
         foreach (var (state, length, loop) in states) anim.AddClip(state, length, loop, loop ? null : defaultState);
         return anim;
-    }
-
-    /// <summary>A UI button with a caption child of the same name, so `show` lists it.</summary>
-    static Button UiButton(string name, Transform parent, string caption, Object target = null, string method = null, Object argument = null, bool active = true)
-    {
-        Button button = Build.Button(name, parent, target, method, argument, active);
-        Build.Label(name, button.transform, caption);
-        return button;
     }
 
     static (Image filler, Image unfill) Cooldown(Transform button)
@@ -479,7 +471,7 @@ public static class LevelScene
         var manager = managerObject.AddComponent<TowerManager>();
         foreach (GameObject tower in towers)
         {
-            Button button = UiButton("Drag" + tower.name, dock.transform, tower.name);
+            Button button = UiPrefabs.Button("Drag" + tower.name, dock.transform, tower.name);
             var towerBtn = Build.Add<TowerBtn>(button.gameObject, ("towerObject", tower), ("dragSprite", Build.Sprite(tower.name)));
             button.onClick.AddPersistentListener(manager, "selectedTower", towerBtn);
         }
@@ -526,9 +518,9 @@ public static class LevelScene
         foreach (var (name, type, price) in new[] { ("Fireballs", GodProType.fireballs, 3f), ("ArrowRain", GodProType.arrowrains, 4f),
                                                     ("Lightning", GodProType.lightningsphere, 5f) })
         {
-            Button button = UiButton(name + "Button", dock.transform, name);
+            Button button = UiPrefabs.Button(name + "Button", dock.transform, name);
             var (filler, unfill) = Cooldown(button.transform);
-            Button close = UiButton(name + "Close", button.transform, "x", active: false);
+            Button close = UiPrefabs.Button(name + "Close", button.transform, "x", active: false);
             var power = Build.Add<GodPowerBtn>(button.gameObject, ("filler", filler), ("unfill", unfill),
                 ("dragSprite", Build.Sprite(name)), ("godProjectileType", type), ("godPowerBtnBuildPrice", price),
                 ("closeButton", close.gameObject), ("lockImageGameObject", Lock(name + "Lock", button.transform, false)));
@@ -605,9 +597,9 @@ public static class LevelScene
         foreach (var (name, type, method) in new[] { ("Summon", HanumanPowerType.summon, "Summon"), ("Healing", HanumanPowerType.healing, "Healing"),
                                                      ("Berserk", HanumanPowerType.berserk, "Berserk"), ("Teleport", HanumanPowerType.teleport, "Teleport") })
         {
-            Button button = UiButton(name + "Button", buttons.transform, name);
+            Button button = UiPrefabs.Button(name + "Button", buttons.transform, name);
             var (filler, unfill) = Cooldown(button.transform);
-            Button close = UiButton(name + "Close", button.transform, "x", active: false);
+            Button close = UiPrefabs.Button(name + "Close", button.transform, "x", active: false);
             var power = Build.Add<HanumanPowerBtn>(button.gameObject, ("filler", filler), ("unfill", unfill), ("powerType", type),
                 ("closeBtn", close.gameObject), ("lockImageGameObject", Lock(name + "Lock", button.transform, false)));
             button.onClick.AddPersistentListener(manager, method, power);
@@ -615,7 +607,7 @@ public static class LevelScene
             if (type == HanumanPowerType.teleport) teleport = power;
         }
 
-        Button hero = UiButton("HeroButton", canvas, "Hero");
+        Button hero = UiPrefabs.Button("HeroButton", canvas, "Hero");
         heroButton = hero.gameObject;
         var (heroFiller, heroUnfill) = Cooldown(hero.transform);
         GameObject ring = Build.Image("SelectionRing", hero.transform, active: false).gameObject;
@@ -655,7 +647,7 @@ public static class LevelScene
             "Enemies walk the road to the king. Tap a build site to build a tower, place the hero on the ground, cast god powers. Press OK to start.");
         var tutorial = Build.Add<Tutorial>(panel, ("dragCamera", dragCamera), ("BuitSites", sites),
             ("TutorialCanvas", tutorialCanvas), ("GameCanvas", canvas), ("audioTrackController", music));
-        UiButton("TutorialOkButton", panel.transform, "OK", tutorial, "HideSelf");
+        UiPrefabs.Button("TutorialOkButton", panel.transform, "OK", tutorial, "HideSelf");
     }
 
     static GameObject Dialog(string name, Transform parent, string text, int action)
