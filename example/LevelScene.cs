@@ -68,7 +68,6 @@ public static class LevelScene
         GameObject music = Build.Obj("AudioTrackController", active: level != 1);
         var musicSource = music.AddComponent<AudioSource>();
         musicSource.clip = Build.Clip("Level" + level + "Music");
-        musicSource.loop = true;
         Build.Add<AudioTrackController>(music, ("player", musicSource), ("winTrack", Build.Clip("WinTrack")),
             ("lossTracks", new[] { Build.Clip("LossTrack1"), Build.Clip("LossTrack2") }));
 

@@ -38,7 +38,6 @@ public static class MainScene
         camera.transform.localPosition = new Vector3(0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.AddComponent<AudioListener>();
         Build.Add<CameraAdjustmentPerDevice>(camera, ("cameraSize", 5.3f));
 
         CreateGameDelegate();
@@ -48,7 +47,6 @@ public static class MainScene
         menuObject.AddComponent<Canvas>();
         var music = menuObject.AddComponent<AudioSource>();
         music.clip = Build.Clip("MainTheme");
-        music.loop = true;
         var menu = Build.Add<MainMenuCanvas>(menuObject, ("player", music));
         Transform m = menuObject.transform;
         menu.CameraController = cameraController;

@@ -63,7 +63,7 @@ public static class Host
 
     static Vector3 Screen(float x, float y) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
 
-    public static void Click(float x, float y)
+    static void Click(float x, float y)
     {
         StandIn.SetMouse(Screen(x, y), true);
         Frame();
@@ -71,7 +71,7 @@ public static class Host
         Frame();
     }
 
-    public static void Drag(float x1, float y1, float x2, float y2)
+    static void Drag(float x1, float y1, float x2, float y2)
     {
         // Screen points are taken at the press, so the camera's own movement does not feed back.
         Vector3 from = Screen(x1, y1), to = Screen(x2, y2);
@@ -87,7 +87,7 @@ public static class Host
     }
 
     /// <summary>Clicks the UI button on the active object of that name.</summary>
-    public static bool Press(string name)
+    static bool Press(string name)
     {
         Button button = StandIn.Objects().Where(g => g.name == name && g.activeInHierarchy)
             .Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
@@ -99,7 +99,7 @@ public static class Host
         return true;
     }
 
-    public static void Show(TextWriter output)
+    static void Show(TextWriter output)
     {
         output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         output.WriteLine("timeScale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));

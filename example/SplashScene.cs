@@ -19,14 +19,12 @@ public static class SplashScene
         GameObject launcher = Build.Obj("SplashLauncher");
         var music = launcher.AddComponent<AudioSource>();
         music.clip = Build.Clip("PrologueMusic");
-        music.loop = true;
         var splash = Build.Add<SplashLauncher>(launcher, ("player", music));
 
         GameObject prologue = Build.Obj("Prologue", canvas.transform, active: false);
         GameObject keyboard = Build.Obj("KeyboardSound", prologue.transform);
         var typing = keyboard.AddComponent<AudioSource>();
         typing.clip = Build.Clip("Typing");
-        typing.loop = true;
         GameObject loading = UiPrefabs.Tmp("LoadingText", prologue.transform, "Loading...", active: false).gameObject;
         GameObject dialog = UiPrefabs.Tmp("PrologueDialog", prologue.transform).gameObject;
         Build.Add<PrologueDialogScript>(dialog, ("splashLauncherScript", splash), ("loadingTM", loading), ("keyboardSound", keyboard));

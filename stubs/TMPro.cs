@@ -21,15 +21,12 @@ namespace TMPro
         public bool enableWordWrapping = true;
         public int maxVisibleCharacters = 99999;
         public string text { get { return m_text; } set { m_text = value ?? ""; } }
-        public TMP_TextInfo textInfo { get { return new TMP_TextInfo { characterCount = Regex.Replace(m_text, "<[^>]*>", "").Length }; } }
+        string Plain { get { return Regex.Replace(m_text, "<[^>]*>", ""); } }
+        public TMP_TextInfo textInfo { get { return new TMP_TextInfo { characterCount = Plain.Length }; } }
         /// <summary>The part of the text a player sees now.</summary>
         public string VisibleText
         {
-            get
-            {
-                string plain = Regex.Replace(m_text, "<[^>]*>", "");
-                return plain.Length > maxVisibleCharacters ? plain.Substring(0, System.Math.Max(0, maxVisibleCharacters)) : plain;
-            }
+            get { return Plain.Length > maxVisibleCharacters ? Plain.Substring(0, System.Math.Max(0, maxVisibleCharacters)) : Plain; }
         }
         public void ForceMeshUpdate() { }
     }

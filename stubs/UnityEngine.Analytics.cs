@@ -1,5 +1,5 @@
-// Stands in for Unity Analytics (namespace UnityEngine.Analytics): custom events and user
-// gender / birth year are recorded in public statics and printed; nothing is sent.
+// Stands in for Unity Analytics (namespace UnityEngine.Analytics): custom events are recorded in
+// a public list and printed, as are the user's gender and birth year; nothing is sent.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -10,8 +10,6 @@ namespace UnityEngine.Analytics
     {
         /// <summary>Every custom event sent, in order (parameters null when none were given).</summary>
         public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
-        public static Gender? UserGender { get; private set; }
-        public static int? UserBirthYear { get; private set; }
 
         public static void CustomEvent(string customEventName)
         {
@@ -29,13 +27,11 @@ namespace UnityEngine.Analytics
 
         public static void SetUserGender(Gender gender)
         {
-            UserGender = gender;
             Debug.Log("[Analytics] user gender " + gender);
         }
 
         public static void SetUserBirthYear(int birthYear)
         {
-            UserBirthYear = birthYear;
             Debug.Log("[Analytics] user birth year " + birthYear);
         }
     }

@@ -25,7 +25,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        internal float time, length;
         public bool IsName(string name) { return state == name; }
     }
 
@@ -33,7 +32,6 @@ namespace UnityEngine
     {
         public string defaultState = "Idle";
         public AnimatorUpdateMode updateMode;
-        public float speed = 1;
         /// <summary>Clips and trigger-to-state names, shared by clones as the controller asset is.</summary>
         public Dictionary<string, AnimationClipInfo> clips = new Dictionary<string, AnimationClipInfo>();
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
@@ -50,7 +48,7 @@ namespace UnityEngine
         }
         public Animator MapTrigger(string trigger, string state) { triggerStates[trigger] = state; return this; }
 
-        public string CurrentState { get { return current ?? defaultState; } }
+        string CurrentState { get { return current ?? defaultState; } }
 
         internal void Reset() { Enter(defaultState); }
 
@@ -71,14 +69,13 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            clips.TryGetValue(CurrentState, out AnimationClipInfo clip);
-            return new AnimatorStateInfo { state = CurrentState, time = stateTime, length = clip == null ? 0 : clip.length };
+            return new AnimatorStateInfo { state = CurrentState };
         }
 
         internal static void UpdateAll()
         {
             foreach (Animator a in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).ToList())
-                if (a.enabled && !a.destroyed) a.Advance((a.updateMode == AnimatorUpdateMode.UnscaledTime ? StandIn.FrameTime : Time.deltaTime) * a.speed);
+                if (a.enabled && !a.destroyed) a.Advance(a.updateMode == AnimatorUpdateMode.UnscaledTime ? StandIn.FrameTime : Time.deltaTime);
         }
 
         void Advance(float dt)

@@ -71,7 +71,6 @@ namespace UnityEngine
             scenes.Clear();
             Time.time = Time.unscaledTime = Time.levelLoadTime = 0;
             Time.timeScale = 1;
-            Time.frameCount = 0;
             Input.mouse = Vector3.zero;
             Engine.nextHeld = false;
             for (int i = 0; i < 3; i++) Input.held[i] = Input.down[i] = Input.up[i] = false;
@@ -198,7 +197,6 @@ namespace UnityEngine
                 if (f.GetValue(c) != null) continue;
                 Type t = f.FieldType;
                 if (t == typeof(string)) f.SetValue(c, "");
-                else if (t.IsArray && !typeof(Object).IsAssignableFrom(t)) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(t));
@@ -211,18 +209,16 @@ namespace UnityEngine
         {
             if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
             var list = new List<FieldInfo>();
-            bool standIn = type.Assembly == typeof(Engine).Assembly;
+            // The stand-in's own components keep all their state in fields; the game's follow Unity's rule.
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.Name.Contains("k__BackingField") && !standIn) continue;
-                    bool stub = t.Assembly == typeof(Engine).Assembly;
-                    if (stub || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) list.Add(f);
-                }
+                    if (!f.IsInitOnly && !f.IsNotSerialized &&
+                        (t.Assembly == typeof(Engine).Assembly || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                        list.Add(f);
             return fieldCache[type] = list.ToArray();
         }
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -240,13 +236,9 @@ namespace UnityEngine
             }
             finally { building = wasBuilding; }
             Transform ct = copy.transform;
-            Vector3 pos = position ?? source.transform.position;
-            Vector3 local = source.transform.localPosition;
             if (parent != null) ct.SetParent(parent, false);
-            else if (!buildingPrefab && !copy.isPrefab) { }
             if (position.HasValue) ct.position = position.Value;
-            else if (parent != null && worldSpace) ct.position = pos;
-            else ct.localPosition = local;
+            else ct.localPosition = source.transform.localPosition;
             if (rotation.HasValue) ct.rotation = rotation.Value;
             if (!copy.isPrefab && !building && copy.activeInHierarchy) Activate(copy);
             return original is GameObject ? copy : map[original];
@@ -281,10 +273,10 @@ namespace UnityEngine
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             foreach (FieldInfo f in SerializedFields(from.GetType()))
-                f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
+                f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
-        static object CopyValue(object value, Type type, Dictionary<Object, Object> map)
+        static object CopyValue(object value, Dictionary<Object, Object> map)
         {
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
@@ -293,13 +285,13 @@ namespace UnityEngine
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(vt.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), vt.GetElementType(), map), i);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);
                 return copy;
             }
             if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(vt);
-                foreach (object item in (IList)value) list.Add(CopyValue(item, vt.GetGenericArguments()[0], map));
+                foreach (object item in (IList)value) list.Add(CopyValue(item, map));
                 return list;
             }
             if (vt.IsSerializable && !(value is Delegate))
@@ -307,7 +299,7 @@ namespace UnityEngine
                 object copy = Activator.CreateInstance(vt, true);
                 for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(value), f.FieldType, map));
+                        if (!f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(value), map));
                 return copy;
             }
             return value;
@@ -375,7 +367,6 @@ namespace UnityEngine
                 case null: return true;
                 case WaitForSeconds _: return Time.time >= co.resumeAt;
                 case AsyncOperation op: return op.isDone;
-                case Coroutine inner: return inner.finished;
                 default: return true;
             }
         }
@@ -442,7 +433,6 @@ namespace UnityEngine
 
         internal static void Frame()
         {
-            Time.frameCount++;
             Time.frameDelta = StandIn.FrameTime * Time.timeScale;
             Time.unscaledTime += StandIn.FrameTime;
             // Input edges for this frame.
@@ -492,7 +482,6 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.finished || co.owner.destroyed) { coroutines.Remove(co); continue; }
-                if (co.waiting is WaitForEndOfFrame) continue;
                 if (Ready(co)) { Advance(co); if (co.finished) coroutines.Remove(co); }
             }
 
@@ -500,11 +489,6 @@ namespace UnityEngine
             Each("LateUpdate");
             GUI.labels.Clear();
             Each("OnGUI");
-            foreach (Coroutine co in coroutines.Where(c => c.waiting is WaitForEndOfFrame).ToList())
-            {
-                Advance(co);
-                if (co.finished) coroutines.Remove(co);
-            }
 
             // Destroys at the end of the frame.
             foreach (PendingDestroy d in destroys.Where(d => d.at <= Time.time + 1e-5f).ToList())

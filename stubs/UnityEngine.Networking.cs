@@ -15,8 +15,11 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public override bool isDone => true;
-        public override float progress => 1f;
+        internal UnityWebRequestAsyncOperation()
+        {
+            done = true;
+            progressValue = 1f;
+        }
     }
 
     public class UnityWebRequest

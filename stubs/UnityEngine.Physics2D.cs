@@ -9,9 +9,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
-        public Vector2 offset;
-        internal Vector2 Center { get { Vector3 s = transform.lossyScale; return (Vector2)transform.position + new Vector2(offset.x * Math.Abs(s.x), offset.y * Math.Abs(s.y)); } }
+        internal Vector2 Center { get { return transform.position; } }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
         internal virtual float Radius { get { return -1; } }
         public bool OverlapPoint(Vector2 p)

@@ -21,7 +21,7 @@ namespace UnityEngine.Events
     {
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] List<Action> listeners = new List<Action>();
-        public void AddListener(Action call) { (listeners ??= new List<Action>()).Add(call); }
+        public void AddListener(Action call) { listeners.Add(call); }
         /// <summary>What the editor's inspector would wire: a method of a script, with an optional object argument.</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null)
         {
@@ -37,7 +37,7 @@ namespace UnityEngine.Events
                 try { method.Invoke(call.target, call.argument == null || method.GetParameters().Length == 0 ? new object[0] : new object[] { call.argument }); }
                 catch (System.Reflection.TargetInvocationException ex) when (call.target is MonoBehaviour mb) { Engine.Report(mb, call.methodName, ex.InnerException); }
             }
-            foreach (Action a in (listeners ?? new List<Action>()).ToList()) a();
+            foreach (Action a in listeners.ToList()) a();
         }
     }
 }

@@ -75,14 +75,12 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, null, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, position, rotation); }
     }
-
-    public enum SendMessageOptions { RequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -94,7 +92,7 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             isPrefab = Engine.buildingPrefab;
@@ -102,7 +100,6 @@ namespace UnityEngine
             t.gameObject = this;
             components.Add(t);
             if (!isPrefab) Engine.roots.Add(this);
-            foreach (Type type in types) AddComponent(type);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -173,12 +170,10 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName)
         {
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !c.destroyed)
-                    Engine.Send(mb, methodName, value == null ? new object[0] : new[] { value });
+                if (c is MonoBehaviour mb && !c.destroyed) Engine.Send(mb, methodName);
         }
     }
 
@@ -240,7 +235,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -252,8 +246,8 @@ namespace UnityEngine
     {
         internal bool done;
         internal float progressValue;
-        public virtual bool isDone { get { return done; } }
-        public virtual float progress { get { return progressValue; } }
+        public bool isDone { get { return done; } }
+        public float progress { get { return progressValue; } }
     }
 
     /// <summary>Position follows the parents; rotation and scale stay local.</summary>
@@ -343,7 +337,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         internal static float levelLoadTime;
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static int frameCount { get; internal set; }
     }
 
     public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -544,8 +537,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture == null ? "" : texture.name }; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
     }
     public class Material : Object
@@ -595,8 +587,8 @@ namespace UnityEngine
     public struct ParticleCollisionEvent { }
     public class ParticleSystem : Component
     {
-        public float simulatedTime { get; private set; }
-        public void Simulate(float t, bool withChildren, bool restart) { simulatedTime = restart ? t : simulatedTime + t; }
+        /// <summary>Nothing is drawn, so there is no particle state to step.</summary>
+        public void Simulate(float t, bool withChildren, bool restart) { }
     }
     public static class ParticlePhysicsExtensions
     {
@@ -608,20 +600,16 @@ namespace UnityEngine
     }
 
     // ---------------------------------------------------------------- audio state (nothing sounds)
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float pitch = 1, time;
-        public bool loop;
         [NonSerialized] bool playing;
-        /// <summary>The clip last started, by Play or PlayOneShot.</summary>
-        [NonSerialized] public AudioClip lastPlayed;
         public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; lastPlayed = clip; }
+        public void Play() { playing = true; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip c) { lastPlayed = c; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { lastPlayed = c; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
-    public class AudioListener : Behaviour { }
 }
