@@ -21,7 +21,7 @@ public static class LevelScene
         new Row(new[] { 3, 3 },     1,    4,  30, 8,   150, 15, 2,      300, 100, 10),
         new Row(new[] { 3, 4 },     2,    5,  35, 8,   180, 15, 2,      300, 110, 11),
         new Row(new[] { 3, 3, 4 },  2,    5,  40, 9,   200, 16, 3,      320, 120, 12),
-        new Row(new[] { 4, 4, 4 },  2,    6,  45, 9,   230, 17, 3,      340, 130, 13),
+        new Row(new[] { 4, 8, 4 },  2,    6,  45, 9,   230, 17, 3,      340, 130, 13),
         new Row(new[] { 4, 4, 1 },  2,    6,  50, 10,  260, 18, 4,      360, 140, 14),
         new Row(new[] { 3, 3 },     2,    5,  40, 8,   300, 15, 3,      500, 150, 15),
     };
@@ -68,6 +68,7 @@ public static class LevelScene
         GameObject music = Build.Obj("AudioTrackController", active: level != 1);
         var musicSource = music.AddComponent<AudioSource>();
         musicSource.clip = Build.Clip("Level" + level + "Music");
+        musicSource.playOnAwake = !story;   // the story's director starts it
         Build.Add<AudioTrackController>(music, ("player", musicSource), ("winTrack", Build.Clip("WinTrack")),
             ("lossTracks", new[] { Build.Clip("LossTrack1"), Build.Clip("LossTrack2") }));
 
@@ -379,6 +380,7 @@ public static class LevelScene
         Sorted(go, !onCart);
         var audio = go.AddComponent<AudioSource>();
         audio.clip = Build.Clip("KingShot");
+        audio.playOnAwake = false;
         Clips(go, "Idle", ("Idle", 1f, true), ("Attack", 0.5f, true), ("Walk", 1f, true), ("Taunt1", 1f, false), ("Taunt2", 1f, false));
         go.AddComponent<KingTowerAnimator>();
         Build.Image("HealthBackground", go.transform).transform.localPosition = new Vector3(0, 1.1f, 0);
@@ -401,7 +403,9 @@ public static class LevelScene
         {
             GameObject go = Build.Obj(name);
             Sorted(go, true);
-            go.AddComponent<AudioSource>().clip = Build.Clip(name + "Shot");
+            var audio = go.AddComponent<AudioSource>();
+            audio.clip = Build.Clip(name + "Shot");
+            audio.playOnAwake = false;
             Clips(go, "Idle", ("Idle", 1f, true), ("Attack", 0.3f, false));
             GameObject muzzle = Build.Obj("Muzzle", go.transform, 0, 0.5f);
             List<AnimatedTowerLevel> levels = Levels.Select(r => Data<AnimatedTowerLevel>(("timeBetweenAttacks", rate),
@@ -589,6 +593,7 @@ public static class LevelScene
         heroPowers.AddComponent<HanumanPowers>();
         Animator powersAnim = Clips(heroPowers, "Hidden", ("Hidden", 1f, true), ("Expand", 0.3f, true), ("Shrink", 0.3f, true));
         powersAnim.clips["Expand"].SetActiveAt(0, "Buttons", true);
+        powersAnim.clips["Shrink"].SetActiveAt(0, "Buttons", false);
         GameObject buttons = Build.Obj("Buttons", heroPowers.transform, active: false);
 
         var manager = managerObject.AddComponent<MonkeyBtnManager>();

@@ -34,7 +34,9 @@ public static class Host
         if (i >= 0 && i + 1 < args.Length) StandIn.Platform = Enum.Parse<RuntimePlatform>(args[i + 1]);
         int s = Array.IndexOf(args, "--screen");
         if (s >= 0 && s + 1 < args.Length) { string[] wh = args[s + 1].Split('x'); StandIn.SetScreen(int.Parse(wh[0]), int.Parse(wh[1])); }
-        GoogleMobileAds.Api.MobileAds.FailAds = UnityEngine.Advertisements.Advertisement.FailAds = Array.IndexOf(args, "--fail-ads") >= 0;
+        int f = Array.IndexOf(args, "--fail-ads");
+        GoogleMobileAds.Api.MobileAds.FailRewarded = UnityEngine.Advertisements.Advertisement.FailAds = f >= 0;
+        GoogleMobileAds.Api.MobileAds.FailInterstitials = f >= 0 && (f + 1 >= args.Length || args[f + 1] != "rewarded");
         string seed = Environment.GetEnvironmentVariable("GAME_SEED");
         if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));
         UiPrefabs.Register();
@@ -89,6 +91,7 @@ public static class Host
     /// <summary>Clicks the UI button on the active object of that name.</summary>
     static bool Press(string name)
     {
+        StandIn.RunStarts();   // the player takes input only after pending Start calls
         Button button = StandIn.Objects().Where(g => g.name == name && g.activeInHierarchy)
             .Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
         if (button == null) return false;
@@ -103,6 +106,8 @@ public static class Host
     {
         output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         output.WriteLine("timeScale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+        Camera camera = Camera.main;
+        if (camera != null) output.WriteLine("camera: " + (Vector2)camera.transform.position + " size " + camera.orthographicSize.ToString(CultureInfo.InvariantCulture));
         foreach (GameObject go in StandIn.Objects().Where(g => g.activeInHierarchy).ToList())
         {
             Text text = go.GetComponent<Text>();

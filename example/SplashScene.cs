@@ -19,6 +19,7 @@ public static class SplashScene
         GameObject launcher = Build.Obj("SplashLauncher");
         var music = launcher.AddComponent<AudioSource>();
         music.clip = Build.Clip("PrologueMusic");
+        music.playOnAwake = false;
         var splash = Build.Add<SplashLauncher>(launcher, ("player", music));
 
         GameObject prologue = Build.Obj("Prologue", canvas.transform, active: false);

@@ -1,8 +1,11 @@
 // Stands in for the Facebook SDK for Unity (namespace Facebook.Unity): init, login of a local
 // player, the Graph calls the game makes, share, app events, app requests, invites and logout.
-// No network: the signed-in player is LocalPlayer (id and name from settings).
+// No network: the signed-in player is LocalPlayer (id and name from settings). As the SDK keeps
+// its access token between launches, the token is kept in a file of the save folder.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -61,10 +64,16 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; internal set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+        static string TokenFile => Path.Combine(Application.persistentDataPath, "facebook_token");
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            if (File.Exists(TokenFile))
+            {
+                string[] token = File.ReadAllLines(TokenFile);   // the user id, then one permission a line
+                AccessToken.CurrentAccessToken = new AccessToken(token[0], token.Skip(1).ToList());
+            }
             Debug.Log("[Facebook] initialized");
             onInitComplete?.Invoke();
         }
@@ -78,6 +87,7 @@ namespace Facebook.Unity
         {
             var perms = new List<string>(permissions);
             AccessToken.CurrentAccessToken = new AccessToken(LocalPlayer.Id, perms);
+            File.WriteAllLines(TokenFile, new[] { LocalPlayer.Id }.Concat(perms));
             Debug.Log("[Facebook] logged in " + LocalPlayer.Name + " (" + LocalPlayer.Id + ") with " + string.Join(", ", perms));
             callback?.Invoke(new Result());
         }
@@ -85,6 +95,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            File.Delete(TokenFile);
             Debug.Log("[Facebook] logged out " + LocalPlayer.Name + " (" + LocalPlayer.Id + ")");
         }
 

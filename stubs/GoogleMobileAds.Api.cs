@@ -1,6 +1,6 @@
 // Stands in for the Google Mobile Ads SDK for Unity (namespace GoogleMobileAds.Api): rewarded
 // video and interstitial ads. An ad loads at once and, shown, plays to its end; while
-// MobileAds.FailAds is set (host-settable) every load fails and nothing is loaded.
+// MobileAds.FailRewarded or FailInterstitials is set (host-settable) loads of that kind fail.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,8 +9,9 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        /// <summary>Host setting: when true, ad loads fail.</summary>
-        public static bool FailAds { get; set; }
+        /// <summary>Host settings: when true, loads of rewarded videos / interstitials fail.</summary>
+        public static bool FailRewarded { get; set; }
+        public static bool FailInterstitials { get; set; }
 
         public static void Initialize(string appId)
         {
@@ -70,7 +71,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (MobileAds.FailAds)
+            if (MobileAds.FailRewarded)
             {
                 loaded = false;
                 Debug.Log("[GoogleMobileAds] rewarded video " + adUnitId + " failed to load");
@@ -113,7 +114,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (MobileAds.FailAds)
+            if (MobileAds.FailInterstitials)
             {
                 Debug.Log("[GoogleMobileAds] interstitial " + adUnitId + " failed to load");
                 OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });

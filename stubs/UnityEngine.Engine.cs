@@ -52,6 +52,8 @@ namespace UnityEngine
         }
 
         public static void Step() { Engine.Frame(); }
+        /// <summary>Runs the Start of scripts activated since the last frame, as the player does before it takes input.</summary>
+        public static void RunStarts() { Engine.RunStarts(); }
 
         /// <summary>Every object of the loaded scenes, the kept ones included.</summary>
         public static IEnumerable<GameObject> Objects() { return Engine.SceneObjects(); }
@@ -159,6 +161,7 @@ namespace UnityEngine
         // ------------------------------------------------------------ activation
         internal static void Wake(Component c)
         {
+            if (c is AudioSource s && s.playOnAwake && s.enabled && s.clip != null) s.Play();
             if (!(c is MonoBehaviour mb) || mb.destroyed) { if (c is Animator a) a.Reset(); return; }
             if (!mb.awoken)
             {
@@ -408,7 +411,7 @@ namespace UnityEngine
         }
 
         // ------------------------------------------------------------ the frame
-        static void RunStarts()
+        internal static void RunStarts()
         {
             for (int pass = 0; pass < 10; pass++)
             {
@@ -425,9 +428,9 @@ namespace UnityEngine
             }
         }
 
-        static void Each(string message)
+        static void Each(string message, Func<GameObject, bool> only = null)
         {
-            foreach (MonoBehaviour mb in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour mb in SceneObjects().Where(g => g.activeInHierarchy && (only == null || only(g))).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
                 if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, message);
         }
 
@@ -487,6 +490,8 @@ namespace UnityEngine
 
             Animator.UpdateAll();
             Each("LateUpdate");
+            // Before drawing, the scripts of each object with a renderer hear that it is about to be drawn.
+            Each("OnWillRenderObject", g => g.components.Any(c => c is Renderer || c is ParticleSystem));
             GUI.labels.Clear();
             Each("OnGUI");
 

@@ -605,6 +605,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1, time;
+        /// <summary>Plays the clip when the object becomes active.</summary>
+        public bool playOnAwake = true;
         [NonSerialized] bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }

@@ -74,6 +74,7 @@ public class MenuJobTests
         Assert.True(Play.Get<AudioSource>("SplashLauncher").isPlaying);
         Play.Run("wait 0.3");
         Assert.Equal("Main", Play.Scene);
+        Assert.True(Play.Get<AudioSource>("MainMenuCanvas").isPlaying);   // the menu music plays on awake
 
         Play.Start();
         Do("wait 0.2", "press SkipButton");
@@ -232,23 +233,18 @@ public class MenuJobTests
         Assert.Contains("ToastTitle: Maximum Daily Ads Reached", Show());
         Assert.Equal(3, Data.diamondEarned);
 
-        try
-        {
-            Play.Start(null, "--platform", "Android", "--fail-ads");
-            Play.ToMain();
-            Do(ToStore);
-            Do(WatchAd);
-            Assert.Contains("ToastTitle: Error", Show());
-            Assert.Equal(0, Data.diamondEarned);
-            GoogleMobileAds.Api.MobileAds.FailAds = false;     // Google's interstitial loads now, Unity's ad still fails
-            Do(WatchAd);
-            Assert.Equal(1, Data.diamondEarned);
-            Assert.Equal(1, Data.dailyAdCap);
-        }
-        finally
-        {
-            GoogleMobileAds.Api.MobileAds.FailAds = UnityEngine.Advertisements.Advertisement.FailAds = false;
-        }
+        Play.Start(null, "--platform", "Android", "--fail-ads");
+        Play.ToMain();
+        Do(ToStore);
+        Do(WatchAd);
+        Assert.Contains("ToastTitle: Error", Show());
+        Assert.Equal(0, Data.diamondEarned);
+        Play.Start(null, "--platform", "Android", "--fail-ads", "rewarded");   // the interstitial plays
+        Play.ToMain();
+        Do(ToStore);
+        Do(WatchAd);
+        Assert.Equal(1, Data.diamondEarned);
+        Assert.Equal(1, Data.dailyAdCap);
     }
 
     static int FreePort()
@@ -326,10 +322,12 @@ public class MenuJobTests
             Assert.Equal(2, Data.diamondEarned);
             Assert.False(Play.Find("LeaderBoardDiamond").activeSelf);
 
-            log = Log("press InviteButton", "press GameRequestButton", "press FriendsButton", "press AppEventButton");
+            Play.Start(dir, Android);   // the login is kept: no new login, friends still answer
+            log = Log("wait 0.5", "press LeaderBoardButton", "wait 4", "press InviteButton", "press GameRequestButton", "press FriendsButton", "press AppEventButton");
+            Assert.DoesNotContain("logged in", log);
             Assert.Contains("[Facebook] app invite", log);
             Assert.Contains("[Facebook] app request", log);
-            Assert.Contains("[Facebook] Graph GET /me/friends", log);
+            Assert.Contains("[Facebook] Graph GET /me/friends -> {", log);
             Assert.Contains("[Facebook] app event fb_mobile_tutorial_completion", log);
             Do("press LeaderBoardBackButton", "wait 4");
             log = Log("press FacebookShareButton");

@@ -105,10 +105,12 @@ public class PowerAndStoryJobTests
 
         for (int i = 0; i < 600 && hero.animState != AnimState.Die; i++) Play.Run("wait 0.1");
         Assert.Equal(0, hero.healthPoints);
+        Assert.False(Active("SummonButton"));   // the powers shrink away while he is down
         Play.Run("wait 9.5");
         Assert.Equal(AnimState.Die, hero.animState);
         Play.Run("wait 1");
         Assert.NotEqual(AnimState.Die, hero.animState);
+        Assert.True(Active("SummonButton"));
         Assert.Equal(100, hero.healthPoints);
     }
 
@@ -116,7 +118,9 @@ public class PowerAndStoryJobTests
     public void J14_HeroPowers_Minions_Healing_Berserk_TeleportWhileIdle_Cooldowns_LockedDisabled()
     {
         GoLevel(2);
-        Play.Run("press HeroButton", "click -2 1.8", "wait 0.5");
+        Play.Run("press HeroButton", "click -2 1.8", "press TeleportButton");   // locked, pressed as it appears
+        Assert.False(Active("TeleportClose"));
+        Play.Run("wait 0.5");
         Monkey hero = Play.Get<Monkey>("Hanuman");
         int health = hero.healthPoints;
         string shown = Play.Run("press HealingButton", "press BerserkButton", "wait 0.5", "show");
@@ -211,6 +215,7 @@ public class PowerAndStoryJobTests
         Assert.Contains("Health: 30", shown);
         Assert.Contains("Wave: WAVE: 1/2", shown);
         Assert.True(Active("BuildSites") && Active("AudioTrackController") && Active("Canvas"));
+        Assert.True(Play.Get<AudioSource>("AudioTrackController").isPlaying);   // played on awake
         Assert.NotEmpty(GameManager.instance.EnemyList);
     }
 
@@ -243,6 +248,7 @@ public class PowerAndStoryJobTests
         Assert.Null(Play.Find("DummyBoss"));
         Enemy boss = Play.Get<Enemy>("FinalBoss(Clone)");
         Assert.InRange(boss.transform.position.x, 12.8f, 22);
+        Assert.True(boss.transform.localScale.x < 0 && boss.transform.Find("Effects/Dust").localScale.x < 0);   // facing left, its dust too
         Assert.True(Active("HeroButton"));
 
         log += Log("press HeroButton", "click 12.5 -0.8");
