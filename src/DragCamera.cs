@@ -42,8 +42,8 @@ public class DragCamera : MonoBehaviour {
             Origin = mainCamera.ScreenToWorldPoint(Input.mousePosition);
         }
         // Dragging starts only after the pointer is more than dragCameraMinDistance world units
-        // from Origin, so a plain click doesn't nudge the camera.
-        if (Input.GetMouseButton(0) && (Vector2.Distance(Origin, mainCamera.ScreenToWorldPoint(Input.mousePosition)) > GameDelegate.instance.dragCameraMinDistance))
+        // from Origin, so a plain click doesn't nudge the camera; once started, every move counts.
+        if (Input.GetMouseButton(0) && (Drag || Vector2.Distance(Origin, mainCamera.ScreenToWorldPoint(Input.mousePosition)) > GameDelegate.instance.dragCameraMinDistance))
         {
             // Difference is the cursor's offset from the camera. Setting camera = Origin -
             // Difference puts Origin back under the cursor. E.g. with Origin x 5 and offset 6, the

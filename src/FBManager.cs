@@ -223,8 +223,9 @@ public class FBManager : MonoBehaviour
     }
     void displayReceivedName(IGraphResult result)
     {
-        var userData = (Dictionary<string, object>)result.ResultDictionary;
-        this.playerName = userData["name"].ToString();
+        // A failed request has no dictionary; like a missing key, it keeps the saved values.
+        var userData = (Dictionary<string, object>)result.ResultDictionary ?? new Dictionary<string, object>();
+        this.playerName = userData.ContainsKey("name") ? userData["name"].ToString() : GameDelegate.instance.gameData.playerName;
 
         foreach (KeyValuePair<string, System.Object> entry in userData)
         {
@@ -258,6 +259,7 @@ public class FBManager : MonoBehaviour
             {
                 List<object> devicesList = (List<object>)entry.Value;
                 print("devices count" + devicesList.Count);
+                this.device = string.Empty;
                 foreach (object element in devicesList)
                 {
                     var elementData = (Dictionary<string, object>)element;

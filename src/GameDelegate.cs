@@ -79,6 +79,7 @@ public class GameDelegate : MonoBehaviour
             else if(instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
             DontDestroyOnLoad(gameObject);
             LoadGameData();
@@ -424,15 +425,15 @@ public class GameDelegate : MonoBehaviour
         string type = args.Type;
         double amount = args.Amount;
         MonoBehaviour.print("User rewarded with: " + amount + " " + type);
+        gameData.diamondEarned += 1;
+        gameData.dailyAdCap++;
+        SaveGameData();
+        OnRewardAction();
     }
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         RequestRewardBasedVideo();
-        gameData.diamondEarned += 1;
-        gameData.dailyAdCap++;
-        SaveGameData();
-        OnRewardAction();
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)

@@ -475,9 +475,9 @@ public class GameManager : MonoBehaviour
         audioPlayer.PlayOneShot(summoningSound);
 
         // GenerateRandomNumber avoids picking the same minion type twice in a row.
-        int enemyType = GenerateRandomNumber(0, enemyBossMinions.Length - 1);
+        int enemyType = GenerateRandomNumber(0, enemyBossMinions.Length);
         GameObject instEnemy = Instantiate(enemyBossMinions[enemyType]);
-        int waypointNumber = UnityEngine.Random.Range(0, finalBossMinionWayPoints.Count - 1);
+        int waypointNumber = UnityEngine.Random.Range(0, finalBossMinionWayPoints.Count);
         instEnemy.transform.position = finalBossMinionWayPoints[waypointNumber][0].position;
         instEnemy.name = "MiniBoss";
         iceBurst.transform.position = instEnemy.transform.position;

@@ -62,6 +62,7 @@ public class HanumanPowerBtn : MonoBehaviour {
             return isDisable;
 
         }set{
+            isDisable = value;
             if (value){
                 unfill.transform.gameObject.SetActive(true);
             } else {

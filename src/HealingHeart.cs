@@ -16,7 +16,8 @@ public class HealingHeart : MonoBehaviour {
 	public void Show(Vector3 position) {
 		transform.position = position;
 		gameObject.SetActive (true);
-		// Hides again after 10 seconds.
+		// Hides again 10 seconds after the latest call.
+		StopAllCoroutines ();
 		StartCoroutine (HideSelfAfter (10));	// set to self inactive after a coroutine
 	}
 

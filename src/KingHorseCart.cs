@@ -111,9 +111,9 @@ public class KingHorseCart : MonoBehaviour {
 
             transform.position = Vector3.Lerp(startPosition, endPosition, currentTimeOnPath/totalTimeForPath);
 
-            // Lerp clamps at the end point, so an exact match with it is reached once the time
-            // runs out.
-            if (transform.position.Equals (endPosition)) {
+            // Lerp clamps at the end point, so the cart is there, but for float rounding, once the
+            // time runs out.
+            if (transform.position == endPosition) {
                 // Walking stops after the second to last waypoint, since that segment ends at the
                 // final one.
                 if (currentWaypoint < wayPoints.Length - 2) {

@@ -179,7 +179,7 @@ public class Monkey : MonoBehaviour
                 }
             }
 
-            // Berserk only overrides Idle, and on expiry only Berserk is turned back into Attack;
+            // Berserk only overrides Idle, and on expiry only Berserk is turned back into Idle;
             // other states are left untouched.
             if (transform.name == "Hanuman")
             {
@@ -194,7 +194,7 @@ public class Monkey : MonoBehaviour
                 {
                     if (animState == AnimState.Berserk)
                     {
-                        animState = AnimState.Attack;
+                        animState = AnimState.Idle;
                     }
                 }
             }
@@ -507,8 +507,8 @@ public class Monkey : MonoBehaviour
 
     public void healingOverTime(int hp)
     {
-        // No clamp against maxHealthPoints, so healing can exceed the starting health.
-        healthPoints += hp;
+        // Healing stops at maxHealthPoints.
+        healthPoints = Mathf.Min(healthPoints + hp, maxHealthPoints);
     }
 
     public void playHitSound()

@@ -63,6 +63,9 @@ public class ObjectPoolScript : MonoBehaviour {
 		// starting size.
 		if (pooledObjects.Count == 0) {
             GameObject obj = (GameObject)Instantiate(pooledObject);
+            if (objectName != string.Empty) {
+                obj.name = objectName;
+            }
             pooledObjects.Enqueue(obj);
 		}
         GameObject pooled = pooledObjects.Dequeue();

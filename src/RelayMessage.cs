@@ -25,6 +25,7 @@ public class RelayMessage : MonoBehaviour
             {
                 m_textMeshPro.text = value;
                 label01 = m_textMeshPro.text;
+                if (coroutine != null) StopCoroutine(coroutine);
                 coroutine = StartTeleType();
                 StartCoroutine(coroutine);
             }

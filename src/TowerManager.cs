@@ -35,13 +35,15 @@ public class TowerManager : Singleton<TowerManager> {
     void placeTower(RaycastHit2D hit)
     {
         // Clicks over UI are ignored so pressing a tower button does not also build.
-        if (!EventSystem.current.IsPointerOverGameObject())
+        // A site tapped with no tower button chosen since the last placement only opens its own
+        // panel.
+        if (towerBtnPressed != null && !EventSystem.current.IsPointerOverGameObject())
         {
-            // Assumes selectedTower was called first; with no selection towerBtnPressed is null.
             GameObject newTower = Instantiate(towerBtnPressed.TowerObject);
             newTower.transform.position = hit.transform.position;
             hit.collider.tag = "BuiltSiteFull";
             disableDragSprite();
+            towerBtnPressed = null;
         }
     }
 

@@ -17,6 +17,6 @@ public class UnscaledTimeParticle : MonoBehaviour
   void Update ()
   {
         if (Time.timeScale < 0.01f)
-            particleSystem_.Simulate(Time.unscaledTime * 0.001f, true, false);
+            particleSystem_.Simulate(Time.unscaledDeltaTime, true, false);
   }
 }

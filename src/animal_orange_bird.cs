@@ -13,8 +13,8 @@ public class animal_orange_bird : MonoBehaviour
         // Vector2.MoveTowards drops z, so the position's z becomes 0 every step.
         transform.position = Vector2.MoveTowards(transform.position, endPosition, Time.deltaTime);
 
-        // MoveTowards lands exactly on the target, so the exact comparison is met on arrival.
-        if (transform.position.y == endPosition.y)
+        // Arrival is checked on both axes, since the bird may start level with its end point.
+        if ((Vector2)transform.position == (Vector2)endPosition)
         {
             Destroy(gameObject);
         }

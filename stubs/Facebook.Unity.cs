@@ -11,7 +11,7 @@ using UnityEngine;
 namespace Facebook.Unity
 {
     /// <summary>The player that a login signs in. The host may set these; they default from
-    /// FB_PLAYER_ID / FB_PLAYER_NAME.</summary>
+    /// FB_PLAYER_ID / FB_PLAYER_NAME; a null Name is a profile without a name.</summary>
     public static class LocalPlayer
     {
         public static string Id { get; set; } = Environment.GetEnvironmentVariable("FB_PLAYER_ID") ?? "100001";
@@ -122,7 +122,7 @@ namespace Facebook.Unity
                 // Graph always answers id; of the asked fields, only those the local player has.
                 var me = new Dictionary<string, object> { { "id", LocalPlayer.Id } };
                 string fields;
-                if (!args.TryGetValue("fields", out fields) || Array.IndexOf(fields.Split(','), "name") >= 0)
+                if (LocalPlayer.Name != null && (!args.TryGetValue("fields", out fields) || Array.IndexOf(fields.Split(','), "name") >= 0))
                     me["name"] = LocalPlayer.Name;
                 result.ResultDictionary = me;
             }

@@ -227,6 +227,8 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
+        public void StopCoroutine(IEnumerator routine) { Engine.coroutines.ForEach(c => c.finished |= c.owner == this && c.stack.Contains(routine)); }
+        public void StopAllCoroutines() { Engine.coroutines.ForEach(c => c.finished |= c.owner == this); }
 
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, at = Time.time + time, repeat = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
@@ -332,6 +334,7 @@ namespace UnityEngine
         internal static float frameDelta;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get { return StandIn.FrameTime; } }
         public static float deltaTime { get { return fixedStepDelta >= 0 ? fixedStepDelta : frameDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;

@@ -176,7 +176,13 @@ public class LevelJobTests
         GameManager gm = GoToLevel(2);
         Transform site = Play.Find("BuildSite2").transform;   // at (-1, -0.5)
         GameObject buildPanel = site.Find("BuildPanel").gameObject, sellPanel = site.Find("SellPanel").gameObject;
-        string shown = Play.Run("click -1 -0.5", "wait 0.1", "show");
+        var console = Console.Out;
+        var log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        string shown;
+        try { shown = Play.Run("click -1 -0.5", "wait 0.1", "show"); }
+        finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception", log.ToString());   // no drag tower chosen
         Assert.True(buildPanel.activeSelf);
         Assert.Contains("BuildMonkeyTower: Monkey Tower", shown);
         Assert.Contains("BuildSageTowerLock: locked", shown);
@@ -219,6 +225,9 @@ public class LevelJobTests
         Play.Run("press DragMonkeyTower", "click 3 2.5");
         Assert.Equal(Play.Find("BuildSite3").transform.position, Play.Find("MonkeyTower(Clone)").transform.position);
         Assert.Equal("BuiltSiteFull", Play.Find("BuildSite3").tag);
+        Play.Run("click -5 0");                                // that choice is used up
+        Assert.Single(StandIn.Objects(), g => g.name == "MonkeyTower(Clone)");
+        Assert.Equal("BuiltSite", Play.Find("BuildSite1").tag);
     }
 
     [Fact]

@@ -222,6 +222,9 @@ public class MenuJobTests
         Play.Start(null, Android);
         Play.ToMain();
         Do(ToStore);
+        GameDelegate.instance.HandleRewardBasedVideoClosed(null, EventArgs.Empty);   // closed before its end: no reward
+        Assert.Equal(0, Data.diamondEarned);
+        Assert.Equal(0, Data.dailyAdCap);
         for (int i = 1; i <= 3; i++)
         {
             Do(WatchAd);
@@ -366,12 +369,16 @@ public class MenuJobTests
             Do("press ToastDoneButton");
 
             Data.hasClearLevel1 = true;
+            Facebook.Unity.LocalPlayer.Name = null;   // a profile without a name: the saved one is kept
             Do("press LeaderBoardButton", "wait 0.2");
             Assert.Contains("ToastTitle: Can't Connect to Leaderboard", Show());
             Assert.Equal("Can't Connect to Leaderboard", Relay);
+            Assert.Equal(Facebook.Unity.LocalPlayer.Id, Data.playerID);
+            Assert.Equal("", Data.playerName);
         }
         finally
         {
+            Facebook.Unity.LocalPlayer.Name = Environment.GetEnvironmentVariable("FB_PLAYER_NAME") ?? "Player";
             Environment.SetEnvironmentVariable("LEADERBOARD_URL", url);
         }
     }
@@ -459,6 +466,11 @@ public class MenuJobTests
         Assert.Contains("RelayMessage: Welcome Back, Dara!", Show());
         Play.Run("wait 1.5");
         Assert.Contains("RelayMessage: ©Northwind Interactive", Show());
+        GameDelegate.instance.relayMessageTM.text = "Hi";
+        Play.Run("wait 0.5");
+        GameDelegate.instance.relayMessageTM.text = "Getting profile picture";   // the first one's typing is dropped
+        Play.Run("wait 0.8");
+        Assert.Equal("Getting profile picture", Relay);
 
         Do(ToStore);
         Do("press TeleportButton", "press UnlockButton", "press UnlockButton");

@@ -140,9 +140,9 @@ public class PowerAndStoryJobTests
         data.unlockHealing = data.unlockBerserk = data.unlockTeleport = true;
         Play.Run("press PauseButton", "press PauseRetryButton", "wait 3", "press HeroButton", "click -2 1.8", "wait 0.5");
         hero = Play.Get<Monkey>("Hanuman");
-        health = hero.healthPoints;
+        hero.healthPoints = hero.maxHealthPoints - 10;   // as a hit leaves it
         Play.Run("press HealingButton", "wait 0.5");
-        Assert.Equal(health + 30, hero.healthPoints);
+        Assert.Equal(hero.maxHealthPoints, hero.healthPoints);   // 30 healed, stopping at the maximum
         Assert.InRange(Play.Get<HanumanPowerBtn>("HealingButton").FillerTime, 89, 90);
 
         for (int i = 0; i < 300 && hero.animState != AnimState.Attack; i++) Play.Run("wait 0.1");
@@ -259,6 +259,11 @@ public class PowerAndStoryJobTests
         Assert.Equal(3, minions.Count);
         Assert.Equal(16, Camera.main.transform.position.x);
         Assert.True(Active("FleeingBoss") && Play.Find("FleeingBoss").transform.position.x > 18);
+        Play.Run("key Escape", "wait 1.1");   // the exit toast stops time, and the fleeing boss with it
+        float fleeing = Play.Find("FleeingBoss").transform.position.x;
+        Play.Run("wait 1");
+        Assert.Equal(fleeing, Play.Find("FleeingBoss").transform.position.x);
+        Play.Run("press ExitCancelButton");
         string[] story = { "3/4 LIFE", "HALF LIFE", "QUARTER LIFE", "Final Boss Killed", "Dialog3Text", "Animate The Walk", "EndingTitle: The End", "Star3Label: *" };
         int at = 0;
         foreach (string line in story) { at = log.IndexOf(line, at, StringComparison.Ordinal); Assert.True(at >= 0, line); }

@@ -136,6 +136,17 @@ public class RuleTests
         Assert.DoesNotContain(minion, gm.EnemyList);
         Play.Run("wait 1.1");
         Assert.True(minion == null);
+
+        var routes = new System.Collections.Generic.HashSet<float>();
+        var kinds = new System.Collections.Generic.HashSet<float>();
+        for (int i = 0; i < 30; i++)
+        {
+            gm.spawnFinalBossMinion();
+            routes.Add(gm.EnemyList.Last().transform.position.y);
+            kinds.Add(gm.EnemyList.Last().speed);
+        }
+        Assert.Equal(2, routes.Count);   // both minion routes
+        Assert.Equal(3, kinds.Count);    // minion, orc and brute
     }
 
     [Fact]
