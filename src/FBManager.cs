@@ -223,7 +223,7 @@ public class FBManager : MonoBehaviour
     }
     void displayReceivedName(IGraphResult result)
     {
-        // A failed request has no dictionary; like a missing key, it keeps the saved values.
+        // A failed request has no dictionary, and a profile may have no name: the saved name stays.
         var userData = (Dictionary<string, object>)result.ResultDictionary ?? new Dictionary<string, object>();
         this.playerName = userData.ContainsKey("name") ? userData["name"].ToString() : GameDelegate.instance.gameData.playerName;
 
