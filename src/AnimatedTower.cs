@@ -97,8 +97,7 @@ public class AnimatedTower : MonoBehaviour
             // With no target, the tower returns to positive x scale, the facing used when an enemy
             // is to the right.
             if (transform.localScale.x < 0) {
-                Vector2 localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                transform.localScale = localScale;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
             }
             
             Enemy nearestEnemy = GetNearestEnemyInRange();
@@ -132,8 +131,7 @@ public class AnimatedTower : MonoBehaviour
                 targetEnemy = null;
 
                 if (transform.localScale.x < 0) {
-                    Vector2 localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                    transform.localScale = localScale;
+                    transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 }
             }
         }
@@ -261,16 +259,14 @@ public class AnimatedTower : MonoBehaviour
         {
             if (transform.localScale.x < 0)
             {
-                Vector2 localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                transform.localScale = localScale;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
             }
         }
         else
         {
             if (transform.localScale.x > 0)
             {
-                Vector2 localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                transform.localScale = localScale;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
             }
         }
     }

@@ -191,9 +191,6 @@ public class Director : MonoBehaviour
 
 
         dummyFleeBoss.gameObject.SetActive(true);
-
-
-        dialogs[2].SetActive(true);
     }
 
     /// <summary>

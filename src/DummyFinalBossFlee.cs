@@ -25,8 +25,7 @@ public class DummyFinalBossFlee : MonoBehaviour
             }
             else if(speed > 0){
                 print("Animate The Walk");
-                Vector2 temp = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                transform.localScale = temp;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 anim.SetTrigger("Walk");
                 startWalking = true;
             }

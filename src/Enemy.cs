@@ -698,7 +698,7 @@ public class Enemy : MonoBehaviour
 
         // The root of the King Tower is used as the walk destination, in place of the next
         // waypoint.
-        endPosition = GameManager.instance.kingTowerScript.transform.root.transform.position;
+        endPosition = GameManager.instance.kingTowerScript.transform.root.position;
         print("King Tower End Position: " + endPosition);
 
         lastWaypointSwitchTime = Time.time;

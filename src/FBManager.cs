@@ -339,8 +339,7 @@ public class FBManager : MonoBehaviour
     {
         var stringToDownload = System.Uri.EscapeUriString("https://graph.facebook.com/" + this.playerID + "/picture?type=large");
         print(stringToDownload);
-        WWW url = null;
-        url = new WWW(stringToDownload);
+        WWW url = new WWW(stringToDownload);
         yield return url;
         playerSprite = Sprite.Create(url.texture, new Rect(0, 0, url.texture.width, url.texture.height), new Vector2(0.5f, 0.5f), 32);
         SaveTextureToPNG(url.texture);

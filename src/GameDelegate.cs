@@ -141,8 +141,7 @@ public class GameDelegate : MonoBehaviour
 
     void HandleRemoteUpdate()
     {
-        int primaryAdsNetworkInt = defaultAdsNetworkValue;
-        primaryAdsNetworkInt = RemoteSettings.GetInt("AdsNetwork", defaultAdsNetworkValue);
+        int primaryAdsNetworkInt = RemoteSettings.GetInt("AdsNetwork", defaultAdsNetworkValue);
         Debug.Log("Primary Ads Network Remote Set: " + primaryAdsNetworkInt);
 
         if (primaryAdsNetworkInt == 0)

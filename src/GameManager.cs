@@ -659,7 +659,7 @@ public class GameManager : MonoBehaviour
     {
         // Only half the amount is added; for example, 0.2 raises the bar by 0.1. The result is
         // clamped to 1.
-        currentPowerUp += (float)((add) / 2);
+        currentPowerUp += add / 2;
 
         powerUpBlockImage.fillAmount = currentPowerUp;
         if (powerUpBlockImage.fillAmount > 1)
@@ -805,7 +805,7 @@ public class GameManager : MonoBehaviour
                 confetiCanon.transform.position = mainCamera.transform.position;
                 confetiCanon.SetActive(true);
 
-                GameObject endingDialog = Instantiate(Resources.Load("UI/EndingDialog", typeof(GameObject)), canVas.transform) as GameObject;
+                Instantiate(Resources.Load("UI/EndingDialog", typeof(GameObject)), canVas.transform);
                 AudioTrackController.instance.PlayWinTrack();
                 PlayStarEarnedSound(starEarned);
                 break;
@@ -881,7 +881,7 @@ public class GameManager : MonoBehaviour
         if (bossEnemy != null)
         {
             // Disabling the boss's Enemy component stops the boss from acting after defeat.
-            bossEnemy.GetComponent<Enemy>().enabled = false;
+            bossEnemy.enabled = false;
         }
         currentGameStatus = GameStatus.defeat;
         ShowMenu();

@@ -299,7 +299,7 @@ public class GodPowerManager : MonoBehaviour {
             GameManager.instance.SubstractPowerUp(godPowerBtnScript.GodPowerBtnBuildPrice);
             godPowerBtnScript.FillerTime = true;
 
-            Vector3 hitPosition = (Vector3)hit.point;
+            Vector3 hitPosition = hit.point;
 
             StartCoroutine(rainDownTheFireBalls(hitPosition, 5));
 

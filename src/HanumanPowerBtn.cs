@@ -98,10 +98,10 @@ public class HanumanPowerBtn : MonoBehaviour {
             switch (value) {
 
                 case ButtonStates.pressed:
-                    closeBtn.gameObject.SetActive(true);
+                    closeBtn.SetActive(true);
                     break;
                 case ButtonStates.normal:
-                    closeBtn.gameObject.SetActive(false);
+                    closeBtn.SetActive(false);
                     break;
             }
             buttonState = value;

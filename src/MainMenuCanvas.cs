@@ -216,10 +216,9 @@ public class MainMenuCanvas : MonoBehaviour {
     public void OnMusicBtnClick()
     {
         ToggleButton tb = musicButton.GetComponent<ToggleButton>();
-        bool tmpToggleState = GameDelegate.instance.gameData.MusicToggle;
         // The current saved value is passed in and the toggle component flips it; the result is
         // saved straight away so it persists.
-        tb.ToggleState(tmpToggleState);
+        tb.ToggleState(GameDelegate.instance.gameData.MusicToggle);
         GameDelegate.instance.SaveGameData();
 
     }
@@ -227,8 +226,7 @@ public class MainMenuCanvas : MonoBehaviour {
     public void OnSoundBtnClick()
     {
         ToggleSoundButton tb = soundButton.GetComponent<ToggleSoundButton>();
-        bool tmpToggleState = GameDelegate.instance.gameData.soundToggle;
-        tb.ToggleState(tmpToggleState);
+        tb.ToggleState(GameDelegate.instance.gameData.soundToggle);
 
         GameDelegate.instance.SaveGameData();
     }
@@ -291,7 +289,7 @@ public class MainMenuCanvas : MonoBehaviour {
                 // otherwise the score is posted and the board shown right away.
                 if (GameDelegate.instance.gameData.playerID.Length > 0)
                 {
-                   FBManager.instance.UpdateScoreAndShowLeaderBoard(); ;
+                   FBManager.instance.UpdateScoreAndShowLeaderBoard();
                 } else
                 {
                    FBManager.instance.LogInWithReadPermissions();

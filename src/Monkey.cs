@@ -142,14 +142,12 @@ public class Monkey : MonoBehaviour
                     float monkeyTargetDistance = Vector3.Distance(monkeyCurrentPosition, monkeyTowards);
                     float monkeyTimeDistance = monkeyTargetDistance / speed;
 
-                    float facingTimeDistance = Time.deltaTime;
-
                     facingTheEnemy();
 
                     // Interpolation factor is deltaTime / (distance / speed), so the ally covers
                     // about speed * deltaTime per frame; e.g. distance 2, speed 1, deltaTime 0.02
                     // gives t = 0.01, a 0.02 step. At zero distance the factor divides by zero.
-                    transform.position = Vector3.Lerp(monkeyCurrentPosition, monkeyTowards, facingTimeDistance / monkeyTimeDistance);
+                    transform.position = Vector3.Lerp(monkeyCurrentPosition, monkeyTowards, Time.deltaTime / monkeyTimeDistance);
 
                     // Attack starts only when close on both axes: within monkeyEnemyDistance
                     // overall and within monkeyEnemyYPosition vertically, so an ally level with
@@ -369,8 +367,7 @@ public class Monkey : MonoBehaviour
             animState = AnimState.Idle;
             if (faceDirection == Direction.left)
             {
-                Vector2 localSize = new Vector2((transform.localScale.x * -1), transform.localScale.y);
-                transform.localScale = localSize;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 faceDirection = Direction.right;
             }
         }
@@ -451,8 +448,7 @@ public class Monkey : MonoBehaviour
             animState = AnimState.Idle;
             if (faceDirection == Direction.left)
             {
-                Vector2 localSize = new Vector2((transform.localScale.x * -1), transform.localScale.y);
-                transform.localScale = localSize;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 faceDirection = Direction.right;
             }
 
@@ -468,8 +464,7 @@ public class Monkey : MonoBehaviour
         animState = AnimState.Idle;
         if (faceDirection == Direction.left)
         {
-            Vector2 localSize = new Vector2((transform.localScale.x * -1), transform.localScale.y);
-            transform.localScale = localSize;
+            transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
             faceDirection = Direction.right;
         }
         targetEnemy = null;
@@ -488,8 +483,7 @@ public class Monkey : MonoBehaviour
             // turn left
             if (faceDirection == Direction.right)
             {
-                Vector2 localSize = new Vector2((transform.localScale.x * -1), transform.localScale.y);
-                transform.localScale = localSize;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 faceDirection = Direction.left;
             }
         }
@@ -498,8 +492,7 @@ public class Monkey : MonoBehaviour
             // turn right
             if (faceDirection == Direction.left)
             {
-                Vector2 localSize = new Vector2((transform.localScale.x * -1), transform.localScale.y);
-                transform.localScale = localSize;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
                 faceDirection = Direction.right;
             }
         }

@@ -160,7 +160,7 @@ public class MonkeyBtnManager : Singleton<MonkeyBtnManager>
     private void showDustFX(Vector2 hitPoint)
     {
         dustFX.transform.position = hitPoint;
-        dustFX.gameObject.SetActive(true);
+        dustFX.SetActive(true);
         StartCoroutine("hideDustFXAfterSecond");
     }
 
@@ -362,7 +362,7 @@ public class MonkeyBtnManager : Singleton<MonkeyBtnManager>
     IEnumerator hideDustFXAfterSecond()
     {
         yield return new WaitForSeconds(0.5f);
-        dustFX.gameObject.SetActive(false);
+        dustFX.SetActive(false);
         yield return null;
     }
 

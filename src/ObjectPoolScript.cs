@@ -47,7 +47,7 @@ public class ObjectPoolScript : MonoBehaviour {
 
     private void instantiateObjIntoPool() {
         for (int i = 0; i < pooledAmount; i++) {
-            GameObject obj = (GameObject)Instantiate(pooledObject);
+            GameObject obj = Instantiate(pooledObject);
             // An empty objectName keeps Unity's default clone name.
             if (objectName != string.Empty) {
                 obj.name = objectName;
@@ -62,7 +62,7 @@ public class ObjectPoolScript : MonoBehaviour {
 		// An empty pool grows by one instance instead of failing, so pooledAmount is only a
 		// starting size.
 		if (pooledObjects.Count == 0) {
-            GameObject obj = (GameObject)Instantiate(pooledObject);
+            GameObject obj = Instantiate(pooledObject);
             if (objectName != string.Empty) {
                 obj.name = objectName;
             }

@@ -20,8 +20,7 @@ public class ToggleButton : MonoBehaviour
         image = GetComponent<Image>();
         // Unlike the sound button, onOff is not loaded from saved data here, so it stays true
         // until the first toggle.
-        bool state = GameDelegate.instance.gameData.MusicToggle;
-        LoadState(state);
+        LoadState(GameDelegate.instance.gameData.MusicToggle);
     }
 
     // Update is called once per frame

@@ -348,16 +348,14 @@ public class Tower : MonoBehaviour
             if (transform.localScale.x < 0)
             {
                 // Assigning a Vector2 sets the z scale to 0.
-                Vector2 temp = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-                transform.localScale = temp;
+                transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
             }
         }
         // Enemy on the left
         else if (transform.localScale.x > 0)
         {
            
-            Vector2 temp = new Vector2(transform.localScale.x * -1, transform.localScale.y);
-            transform.localScale = temp;
+            transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
         }
     }
 

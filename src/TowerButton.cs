@@ -101,8 +101,7 @@ public class TowerButton : MonoBehaviour
     private void PlaceTowers()
     {
         currentTowerObject = Instantiate(towerPrefab);
-        Vector3 newPos = new Vector3(parentBuildGroundTransform.position.x, parentBuildGroundTransform.position.y, parentBuildGroundTransform.position.z);
-        currentTowerObject.transform.position = newPos;
+        currentTowerObject.transform.position = parentBuildGroundTransform.position;
 
         // Update ui
         parentBuildGroundTransform.tag = "BuiltSiteFull";
