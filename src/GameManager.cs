@@ -319,11 +319,11 @@ public class GameManager : MonoBehaviour
             SubstractPowerUp(currentPowerUp);
         }
         spawnButtonScripts[pathsCounter].gameObject.SetActive(true);
-        spawnButtonScripts[pathsCounter].FillerTime = 7;
+        spawnButtonScripts[pathsCounter].FillerTime = spawnDelayBetweenWave;
 
-        // The method name string must match spawn exactly. The 7-second first delay matches the
-        // spawn button's filler time.
-        InvokeRepeating("spawn", 7f, 1f);
+        // The method name string must match spawn exactly. The first delay matches the spawn
+        // button's filler time.
+        InvokeRepeating("spawn", spawnDelayBetweenWave, spawnDelay);
         audioPlayer.PlayOneShot(startGameSound);
     }
 
@@ -532,7 +532,7 @@ public class GameManager : MonoBehaviour
 
                 // The spawn button's filler is set to 3.5 for every wave after the first.
                 spawnButtonScripts[pathsCounter].FillerTime = 3.5f;
-                InvokeRepeating("spawn", 7f, 1f);
+                InvokeRepeating("spawn", spawnDelayBetweenWave, spawnDelay);
             }
             else if (currentLevel <= 5 && boss == null)
             {
