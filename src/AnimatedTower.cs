@@ -49,7 +49,7 @@ public class AnimatedTower : MonoBehaviour
     private AudioSource audioPlayer;
     private float towerAttackRadius;
     private Enemy targetEnemy;
-    private float timeBetweenAttacks;
+    private float attackCooldown;
     private bool isAttacking;
     private Collider2D towerCollider;
     private Animator anim;
@@ -81,7 +81,7 @@ public class AnimatedTower : MonoBehaviour
         healthPoints = currentTowerLevel.Health;
         maxHealthPoints = currentTowerLevel.Health;
         // Starting at zero lets the first shot fire as soon as a target is found.
-        timeBetweenAttacks = 0f;
+        attackCooldown = 0f;
         audioPlayer = GetComponent<AudioSource>();
         towerCollider = GetComponent<Collider2D>();
         anim = GetComponent<Animator>();
@@ -91,7 +91,7 @@ public class AnimatedTower : MonoBehaviour
     {
         // Counts down even with no target, so it can go below zero and the next shot fires at
         // once.
-        timeBetweenAttacks -= Time.deltaTime;
+        attackCooldown -= Time.deltaTime;
 
         if (targetEnemy == null || targetEnemy.IsDead) {
             // With no target, the tower returns to positive x scale, the facing used when an enemy
@@ -115,9 +115,9 @@ public class AnimatedTower : MonoBehaviour
             FacingEnemy(targetEnemy.transform.position.x);
 
             // Fire only when the cooldown has run out, then restart it at the level's interval.
-            if (timeBetweenAttacks <= 0f) {
+            if (attackCooldown <= 0f) {
                 isAttacking = true;
-                timeBetweenAttacks = currentTowerLevel.TimeBetweenAttacks;
+                attackCooldown = currentTowerLevel.TimeBetweenAttacks;
             }
             else {
                 isAttacking = false;

@@ -11,7 +11,7 @@ public class CreditRollTeleType : MonoBehaviour {
     private TextMeshProUGUI m_textMeshPro;
     public GameObject[] audioPlayers;
 
-    private string label01;
+    private string fullText;
     private int counter;
     private int visibleCount;
     private int totalVisibleCharacters;
@@ -20,7 +20,7 @@ public class CreditRollTeleType : MonoBehaviour {
 
     void Awake(){
         m_textMeshPro = GetComponentInParent<TextMeshProUGUI> ();
-        label01 = m_textMeshPro.text;
+        fullText = m_textMeshPro.text;
 
         totalVisibleCharacters = m_textMeshPro.textInfo.characterCount;
 
@@ -57,8 +57,8 @@ public class CreditRollTeleType : MonoBehaviour {
             if (visibleCount >= totalVisibleCharacters) {
                 yield return new WaitForSeconds (1f);
                 loopState = false;
-                m_textMeshPro.maxVisibleCharacters = label01.Length;
-                m_textMeshPro.text = label01;
+                m_textMeshPro.maxVisibleCharacters = fullText.Length;
+                m_textMeshPro.text = fullText;
 
                 foreach (GameObject go in audioPlayers)
                 {

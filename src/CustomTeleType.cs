@@ -9,7 +9,7 @@ public class CustomTeleType : MonoBehaviour {
     public int teleTypeAction;
 
 
-    private string label01;
+    private string fullText;
     private int counter;
     private int visibleCount;
     private int totalVisibleCharacters;
@@ -18,7 +18,7 @@ public class CustomTeleType : MonoBehaviour {
 
     void Awake(){
         m_textMeshPro = GetComponentInParent<TextMeshPro> ();
-        label01 = m_textMeshPro.text;
+        fullText = m_textMeshPro.text;
 
         totalVisibleCharacters = m_textMeshPro.textInfo.characterCount;
 
@@ -53,8 +53,8 @@ public class CustomTeleType : MonoBehaviour {
             if (visibleCount >= totalVisibleCharacters) {
                 yield return new WaitForSeconds (1f);
                 loopState = false;
-                m_textMeshPro.maxVisibleCharacters = label01.Length;
-                m_textMeshPro.text = label01;
+                m_textMeshPro.maxVisibleCharacters = fullText.Length;
+                m_textMeshPro.text = fullText;
 
                 yield return new WaitForSeconds(1f);
                 // The action is reported before the parent is destroyed. Destroying the parent

@@ -31,7 +31,7 @@ public class Director : MonoBehaviour
     public KingHorseCart kingHorseCart;
     Transform kingHorseCartTF;
     public Transform DummyFinalBossTF;
-    bool isCheckingDistantBetweenReamAndReap;
+    bool hasReamReachedReap;
 
     //SEDA LOYAL PRINCESS
     [Header("SEDA")]
@@ -151,9 +151,9 @@ public class Director : MonoBehaviour
     void Update() {
         // One-shot trigger. The flag also stops Update from reading DummyFinalBossTF after it is
         // destroyed below.
-        if(!isCheckingDistantBetweenReamAndReap){
+        if(!hasReamReachedReap){
             if (Vector2.Distance(kingHorseCartTF.position, DummyFinalBossTF.position) <= 10) {
-                isCheckingDistantBetweenReamAndReap = true;
+                hasReamReachedReap = true;
                 hanumanDock.SetActive(true);
                 hanumanPowerDock.SetActive(true);
                 GameManager.instance.spawnFinalBoss();

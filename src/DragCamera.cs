@@ -54,8 +54,8 @@ public class DragCamera : MonoBehaviour {
 
         if (Drag)
         {
-            Vector3 temp = (Origin - new Vector3(Difference.x, Difference.y, Difference.z));
-            mainCamera.transform.position = new Vector3(Mathf.Clamp(temp.x, leftClampX, rightClampX), Mathf.Clamp(temp.y, bottomClampY, topClampY), temp.z);   
+            Vector3 targetPosition = Origin - Difference;
+            mainCamera.transform.position = new Vector3(Mathf.Clamp(targetPosition.x, leftClampX, rightClampX), Mathf.Clamp(targetPosition.y, bottomClampY, topClampY), targetPosition.z);   
         }
 
         // The release frame still applies its move above before drag stops.
@@ -91,8 +91,8 @@ public class DragCamera : MonoBehaviour {
 
             if (Drag)
             {
-                Vector3 temp = (Origin - new Vector3(Difference.x, Difference.y, Difference.z));
-                mainCamera.transform.position = new Vector3(Mathf.Clamp(temp.x, leftClampX, rightClampX), Mathf.Clamp(temp.y, bottomClampY, topClampY), temp.z);   
+                Vector3 targetPosition = Origin - Difference;
+                mainCamera.transform.position = new Vector3(Mathf.Clamp(targetPosition.x, leftClampX, rightClampX), Mathf.Clamp(targetPosition.y, bottomClampY, topClampY), targetPosition.z);   
             }
 
             else if (touch.phase == TouchPhase.Ended)

@@ -36,8 +36,8 @@ public class DummyFinalBossFlee : MonoBehaviour
         if(startWalking){
             // The target is always 10 units right, so it never arrives and the boss keeps moving
             // right.
-            Vector3 temp = new Vector3(transform.position.x +10, transform.position.y, transform.position.z);
-            transform.position = Vector3.MoveTowards(transform.position, temp, Time.deltaTime*speed);
+            Vector3 target = new Vector3(transform.position.x +10, transform.position.y, transform.position.z);
+            transform.position = Vector3.MoveTowards(transform.position, target, Time.deltaTime*speed);
         }
     }
 

@@ -161,16 +161,16 @@ public class FBManager : MonoBehaviour
     public void UpdateScoreAndShowLeaderBoard() {
         // The posted score is the sum of all per-level scores. For example, {1:300, 2:450} posts
         // 750, and an empty dictionary posts 0.
-        int tempScore = 0;
+        int totalScore = 0;
         foreach (KeyValuePair<int, int> entry in GameDelegate.instance.gameData.scorePerLevel)
         {
-            tempScore += entry.Value;
+            totalScore += entry.Value;
         }
 
         //call leaderboard public function
-        print("Posting Score: " + tempScore);
+        print("Posting Score: " + totalScore);
         GameDelegate.instance.relayMessageTM.text = "Posting Score...";
-        leaderBoardScript.UpdateScore(GameDelegate.instance.gameData.playerID, GameDelegate.instance.gameData.playerName, this.age, this.gender, this.email, this.device, tempScore);
+        leaderBoardScript.UpdateScore(GameDelegate.instance.gameData.playerID, GameDelegate.instance.gameData.playerName, this.age, this.gender, this.email, this.device, totalScore);
     }
 
     public void LogInWithReadPermissions()
@@ -278,12 +278,12 @@ public class FBManager : MonoBehaviour
                 this.age = ((Dictionary<string, object>)entry.Value)["min"].ToString();
                 if (this.age != null)
                 {
-                    int minYear = 2017;
-                    if (int.TryParse(DateTime.Now.ToString("yyyy"), out minYear)) { 
-                        int tempYear = 0;
-                        if (int.TryParse(this.age, out tempYear)) { 
-                            int year = minYear - tempYear;
-                            Analytics.SetUserBirthYear(year);
+                    int currentYear = 2017;
+                    if (int.TryParse(DateTime.Now.ToString("yyyy"), out currentYear)) { 
+                        int minAge = 0;
+                        if (int.TryParse(this.age, out minAge)) { 
+                            int birthYear = currentYear - minAge;
+                            Analytics.SetUserBirthYear(birthYear);
                         }
                     }
                 }
@@ -339,10 +339,10 @@ public class FBManager : MonoBehaviour
     {
         var stringToDownload = System.Uri.EscapeUriString("https://graph.facebook.com/" + this.playerID + "/picture?type=large");
         print(stringToDownload);
-        WWW url = new WWW(stringToDownload);
-        yield return url;
-        playerSprite = Sprite.Create(url.texture, new Rect(0, 0, url.texture.width, url.texture.height), new Vector2(0.5f, 0.5f), 32);
-        SaveTextureToPNG(url.texture);
+        WWW www = new WWW(stringToDownload);
+        yield return www;
+        playerSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 32);
+        SaveTextureToPNG(www.texture);
 
         MainMenuCanvas.instance.fbProfileCanvasImage.sprite = playerSprite;
 

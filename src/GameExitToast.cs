@@ -12,7 +12,7 @@ public class GameExitToast : MonoBehaviour
 
     private void Awake()
     {
-        cancelButtonScript.onClick.AddListener(DestroyRewardToast);
+        cancelButtonScript.onClick.AddListener(CancelButtonClicked);
         confirmButtonScript.onClick.AddListener(ConfirmButtonClicked);
     }
 
@@ -23,7 +23,7 @@ public class GameExitToast : MonoBehaviour
     }
 
 
-    private void DestroyRewardToast()
+    private void CancelButtonClicked()
     {
         Time.timeScale = 1f;
         if (GameManager.instance != null)

@@ -283,13 +283,13 @@ public class GameManager : MonoBehaviour
             enemyBossMinioinPrefabNumber = enemyBossMinioinPrefab.Length;
         }
 
-        int playerHealthValue = 0;
+        int healthAdjustment = 0;
 
-        if (GameDelegate.instance.playerHealthAdjustments.TryGetValue(instance.currentLevel, out playerHealthValue))
+        if (GameDelegate.instance.playerHealthAdjustments.TryGetValue(instance.currentLevel, out healthAdjustment))
         {
             // The health label shows a tenth of the tower health plus any per-level adjustment,
             // truncated.
-            playerHealthLabel.text = "" + Mathf.RoundToInt((kingTowerScript.currentTowerLevel.Health + playerHealthValue) / 10);
+            playerHealthLabel.text = "" + Mathf.RoundToInt((kingTowerScript.currentTowerLevel.Health + healthAdjustment) / 10);
         }
         else
         {
@@ -709,13 +709,13 @@ public class GameManager : MonoBehaviour
         // Score is health times stars plus 0.1, minus seconds played. Example: 200 health, 2
         // stars, 60s gives 200 * 2.1 - 60 = 360. If the result is negative, the time penalty is
         // dropped.
-        float diamondScore = kingTowerHealthRemaining * (starEarned + 0.1f) - timePlayed;
-        if (diamondScore < 0)
+        float score = kingTowerHealthRemaining * (starEarned + 0.1f) - timePlayed;
+        if (score < 0)
         {
-            diamondScore = kingTowerHealthRemaining * (starEarned + 0.1f);
+            score = kingTowerHealthRemaining * (starEarned + 0.1f);
         }
 
-        scoreEarned = Mathf.RoundToInt(diamondScore);
+        scoreEarned = Mathf.RoundToInt(score);
 
         print("total score: " + scoreEarned);
 

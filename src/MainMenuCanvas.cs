@@ -298,20 +298,20 @@ public class MainMenuCanvas : MonoBehaviour {
             {
                 // The toast is parented to the delegate canvas and registered with GameDelegate,
                 // so its lifetime does not depend on this canvas.
-                GameObject tmpToast = Instantiate(Resources.Load("UI/Toast", typeof(GameObject)), GameDelegate.instance.DelegateCanvas.transform) as GameObject;
-                GameDelegate.instance.RegisterToast(tmpToast);
-                Toast tmpToastComponent = tmpToast.GetComponent<Toast>();
-                tmpToastComponent.Title = "Can't Connect to Faceboook";
-                tmpToastComponent.Description = "Problem connecting to Facebook. Please try again later!";
+                GameObject toast = Instantiate(Resources.Load("UI/Toast", typeof(GameObject)), GameDelegate.instance.DelegateCanvas.transform) as GameObject;
+                GameDelegate.instance.RegisterToast(toast);
+                Toast toastScript = toast.GetComponent<Toast>();
+                toastScript.Title = "Can't Connect to Faceboook";
+                toastScript.Description = "Problem connecting to Facebook. Please try again later!";
             }
             
         } else
         {
-            GameObject tmpToast = Instantiate(Resources.Load("UI/Toast", typeof(GameObject)), GameDelegate.instance.DelegateCanvas.transform) as GameObject;
-            GameDelegate.instance.RegisterToast(tmpToast);
-            Toast tmpToastComponent = tmpToast.GetComponent<Toast>();
-            tmpToastComponent.Title = "No Score";
-            tmpToastComponent.Description = "There is no score to post. Please play and win level 1 first!";
+            GameObject toast = Instantiate(Resources.Load("UI/Toast", typeof(GameObject)), GameDelegate.instance.DelegateCanvas.transform) as GameObject;
+            GameDelegate.instance.RegisterToast(toast);
+            Toast toastScript = toast.GetComponent<Toast>();
+            toastScript.Title = "No Score";
+            toastScript.Description = "There is no score to post. Please play and win level 1 first!";
         }
     }
 

@@ -40,7 +40,7 @@ public class Monkey : MonoBehaviour
     Transform targetEnemySword;
     public string mainTarget;
     float monkeyEnemyDistance = 0.5f;
-    float monkeyEnemyYPosition = 0.1f;
+    float monkeyEnemyYDistance = 0.1f;
 
     [Header("FX")]
     [SerializeField]
@@ -100,20 +100,20 @@ public class Monkey : MonoBehaviour
                         targetEnemy = enemy.gameObject;
                         facingTheEnemy();
                         animState = AnimState.Walk;
-                        Enemy enemyPoint = targetEnemy.GetComponentInParent<Enemy>();
+                        Enemy enemyScript = targetEnemy.GetComponentInParent<Enemy>();
                         // Marks the enemy as taken so other allies skip it in
                         // GetNearestEnemyInRange via the occupied flag.
-                        enemyPoint.IsBeingTarget(this.gameObject);
+                        enemyScript.IsBeingTarget(this.gameObject);
                         // Bosses need a wider stop distance and looser vertical tolerance; the
                         // hero and other allies get slightly different y tolerance. These values
                         // are never reset, so after a boss they persist for later non-boss targets
                         // on non-hero allies.
                         if (name == "Hanuman")
                         {
-                            if (enemyPoint.isBoss)
+                            if (enemyScript.isBoss)
                             {
                                 monkeyEnemyDistance = 0.7f;
-                                monkeyEnemyYPosition = 0.2f;
+                                monkeyEnemyYDistance = 0.2f;
                             }
                             else
                             {
@@ -122,10 +122,10 @@ public class Monkey : MonoBehaviour
                         }
                         else
                         {
-                            if (enemyPoint.isBoss)
+                            if (enemyScript.isBoss)
                             {
                                 monkeyEnemyDistance = 0.7f;
-                                monkeyEnemyYPosition = 0.15f;
+                                monkeyEnemyYDistance = 0.15f;
                             }
                         }
                     }
@@ -150,11 +150,11 @@ public class Monkey : MonoBehaviour
                     transform.position = Vector3.Lerp(monkeyCurrentPosition, monkeyTowards, Time.deltaTime / monkeyTimeDistance);
 
                     // Attack starts only when close on both axes: within monkeyEnemyDistance
-                    // overall and within monkeyEnemyYPosition vertically, so an ally level with
+                    // overall and within monkeyEnemyYDistance vertically, so an ally level with
                     // the enemy but offset in y keeps walking.
                     if (Vector2.Distance(transform.position, targetEnemy.transform.position) < monkeyEnemyDistance)
                     {
-                        if (Mathf.Abs(transform.position.y - targetEnemy.transform.position.y) < monkeyEnemyYPosition)
+                        if (Mathf.Abs(transform.position.y - targetEnemy.transform.position.y) < monkeyEnemyYDistance)
                         {
                             isAttacking = true;
                             animState = AnimState.Attack;
@@ -172,8 +172,8 @@ public class Monkey : MonoBehaviour
                 if (Vector2.Distance(transform.position, targetEnemy.transform.position) > attackRadius)
                 {
                     // code when enemy is out of Range.
-                    Enemy enemyPoint = targetEnemy.GetComponent<Enemy>();
-                    TargetEnemyExitAttackRange(enemyPoint);
+                    Enemy enemyScript = targetEnemy.GetComponent<Enemy>();
+                    TargetEnemyExitAttackRange(enemyScript);
                 }
             }
 
@@ -210,8 +210,8 @@ public class Monkey : MonoBehaviour
                 if (targetEnemy != null && Vector2.Distance(transform.position, targetEnemy.transform.position) > attackRadius)
                 {
                     // code when enemy is out of Range.
-                    Enemy oldEnemyPoint = targetEnemy.GetComponent<Enemy>();
-                    TargetEnemyExitAttackRange(oldEnemyPoint);
+                    Enemy enemyScript = targetEnemy.GetComponent<Enemy>();
+                    TargetEnemyExitAttackRange(enemyScript);
                 }
             }
         }
@@ -400,7 +400,7 @@ public class Monkey : MonoBehaviour
 
     List<Enemy> GetEnemiesInRange()
     {
-        List<Enemy> temp = new List<Enemy>();
+        List<Enemy> enemiesInRange = new List<Enemy>();
 
         // Null entries are skipped because destroyed enemies may remain in the shared list.
         foreach (Enemy item in GameManager.instance.EnemyList)
@@ -409,12 +409,12 @@ public class Monkey : MonoBehaviour
             {
                 if (Vector2.Distance(transform.position, item.transform.position) <= attackRadius)
                 {
-                    temp.Add(item);
+                    enemiesInRange.Add(item);
                 }
             }
         }
 
-        return temp;
+        return enemiesInRange;
     }
 
     /// <summary>
@@ -430,10 +430,10 @@ public class Monkey : MonoBehaviour
         // check for enemies in range
         if (targetEnemy != null && mainTarget != string.Empty && mainTarget != null)
         {
-            Enemy enemyPoint = targetEnemy.GetComponentInParent<Enemy>();
-            enemyPoint.IsBeingTarget(this.gameObject);
+            Enemy enemyScript = targetEnemy.GetComponentInParent<Enemy>();
+            enemyScript.IsBeingTarget(this.gameObject);
 
-            enemyPoint.CollideWithMonkey(this.transform);
+            enemyScript.CollideWithMonkey(this.transform);
 
             // Monkey Flip
             facingTheEnemy();

@@ -7,7 +7,7 @@ public class RelayMessage : MonoBehaviour
 {
     public TMPro.TextMeshProUGUI m_textMeshPro;
 
-    private string label01;
+    private string fullText;
     private int counter;
     private int visibleCount;
     private int totalVisibleCharacters;
@@ -24,7 +24,7 @@ public class RelayMessage : MonoBehaviour
             if(gameObject.activeInHierarchy)
             {
                 m_textMeshPro.text = value;
-                label01 = m_textMeshPro.text;
+                fullText = m_textMeshPro.text;
                 if (coroutine != null) StopCoroutine(coroutine);
                 coroutine = StartTeleType();
                 StartCoroutine(coroutine);
@@ -34,7 +34,7 @@ public class RelayMessage : MonoBehaviour
 
     void Awake()
     {
-        label01 = m_textMeshPro.text;
+        fullText = m_textMeshPro.text;
         // Can be zero here since the mesh is not yet updated; resetTeleType recounts before each
         // run.
         totalVisibleCharacters = m_textMeshPro.textInfo.characterCount;

@@ -6,14 +6,14 @@ public class SpriteOnoFX : MonoBehaviour {
 
 	void OnEnable()
 	{
-		FlipText();
+		FlipSprite();
 	}
 
 	void OnDisable()
 	{
 	}
 
-	public void FlipText()
+	public void FlipSprite()
 	{
 		// A negative x scale on the root means the character is mirrored, so the effect follows.
 		if (transform.root.localScale.x < 0)

@@ -141,16 +141,16 @@ public class StoreCanvas : MonoBehaviour
                 {
                     // Toasts are registered with GameDelegate so it can track them; Toast
                     // unregisters itself when dismissed.
-                    GameObject ga = Instantiate(Resources.Load("UI/RewardToast")) as GameObject;
-                    ga.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
-                    GameDelegate.instance.RegisterToast(ga);
+                    GameObject toast = Instantiate(Resources.Load("UI/RewardToast")) as GameObject;
+                    toast.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
+                    GameDelegate.instance.RegisterToast(toast);
                 }
                 else
                 {
-                    GameObject ga = Instantiate(Resources.Load("UI/Toast")) as GameObject;
-                    ga.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
-                    GameDelegate.instance.RegisterToast(ga);
-                    Toast toastScript = ga.GetComponent<Toast>();
+                    GameObject toast = Instantiate(Resources.Load("UI/Toast")) as GameObject;
+                    toast.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
+                    GameDelegate.instance.RegisterToast(toast);
+                    Toast toastScript = toast.GetComponent<Toast>();
                     toastScript.Title = "Not Enough Diamond";
                     // Abs is never needed for sign here since this branch only runs when the
                     // balance is below the cost; e.g. cost 30, balance 12 gives 18.
@@ -207,9 +207,9 @@ public class StoreCanvas : MonoBehaviour
 
     private void ShowRewardNotAvailableDialog()
     {
-        GameObject ga = Instantiate(Resources.Load("UI/RewardNAToast")) as GameObject;
-        ga.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
-        GameDelegate.instance.RegisterToast(ga);
+        GameObject toast = Instantiate(Resources.Load("UI/RewardNAToast")) as GameObject;
+        toast.transform.SetParent(GameDelegate.instance.DelegateCanvas.transform, false);
+        GameDelegate.instance.RegisterToast(toast);
         AudioManager.instance.PlayBuzzSound();
     }
 }

@@ -43,7 +43,7 @@ public class Tower : MonoBehaviour
 
     // Enemy as target
     public Enemy targetEnemy;
-    private float timeBetweenAttacks;
+    private float attackCooldown;
     private bool isAttacking = false;
     private Collider2D towerCollider;
 
@@ -83,7 +83,7 @@ public class Tower : MonoBehaviour
         }
 
         // Starting at zero lets the first attack fire as soon as a target is found.
-        timeBetweenAttacks = 0f;
+        attackCooldown = 0f;
 
         // Init for King State
         kingTowerAnimatorScript=GetComponentInParent<KingTowerAnimator>();
@@ -108,7 +108,7 @@ public class Tower : MonoBehaviour
     {
         // Counts down every frame even with no target, so a tower that was waiting fires at once
         // when a new enemy arrives.
-        timeBetweenAttacks -= Time.deltaTime;    // reset upon ATT
+        attackCooldown -= Time.deltaTime;    // reset upon ATT
 
         // No targetEnemy
         if (targetEnemy == null || targetEnemy.IsDead)
@@ -142,10 +142,10 @@ public class Tower : MonoBehaviour
 
             }
             // Prepare attack
-            if (timeBetweenAttacks <= 0)
+            if (attackCooldown <= 0)
             {
                 isAttacking = true;
-                timeBetweenAttacks = currentTowerLevel.TimeBetweenAttacks;
+                attackCooldown = currentTowerLevel.TimeBetweenAttacks;
             }
             else
                 isAttacking = false;
@@ -253,13 +253,13 @@ public class Tower : MonoBehaviour
         // their own strength.
         if (other.tag == "EnemySword" || other.tag == "EnemySpear" || other.tag == "EnemyClub" || other.tag == "EnemyTriso" || other.tag == "EnemyDeadRing")
         {
-            Enemy passAttackStrengthFromEnemy = other.gameObject.GetComponentInParent<Enemy>();
-            TowerBeingHitByEnemy(passAttackStrengthFromEnemy.attackStrength);
+            Enemy attackingEnemy = other.gameObject.GetComponentInParent<Enemy>();
+            TowerBeingHitByEnemy(attackingEnemy.attackStrength);
         }
         if (other.tag == "EnemyMagicProjectile")
         {
-            MagicProjectile passAttackStrengthFromEnemy = other.gameObject.GetComponent<MagicProjectile>();
-            TowerBeingHitByEnemy(passAttackStrengthFromEnemy.AttackStrength);
+            MagicProjectile magicProjectile = other.gameObject.GetComponent<MagicProjectile>();
+            TowerBeingHitByEnemy(magicProjectile.AttackStrength);
         }
     }
     /// <summary>
@@ -287,10 +287,10 @@ public class Tower : MonoBehaviour
                 towerCollider.enabled = false;
                 healthPoints = 0;
                 // Destroy healthbar
-                int childTrans = transform.childCount;
-                if (childTrans > 0)
+                int childCount = transform.childCount;
+                if (childCount > 0)
                 {
-                    for (int i = 0; i < childTrans; i++)
+                    for (int i = 0; i < childCount; i++)
                     {
                         // Removes only the children named HealthBackground or HealthBar; other
                         // children stay.

@@ -105,8 +105,8 @@ public class TowerButton : MonoBehaviour
 
         // Update ui
         parentBuildGroundTransform.tag = "BuiltSiteFull";
-        AnimatedTower tempTower = currentTowerObject.GetComponent<AnimatedTower>();
-        UpdateSelectedTowerToBuildGround(currentTowerObject, tempTower.TowerBuiltCost, tempTower.currentTowerLevel.AttackRadius);
+        AnimatedTower builtTower = currentTowerObject.GetComponent<AnimatedTower>();
+        UpdateSelectedTowerToBuildGround(currentTowerObject, builtTower.TowerBuiltCost, builtTower.currentTowerLevel.AttackRadius);
         GameManager.instance.SubstractPowerUp(towerScript.TowerBuiltCost);
     }
 
@@ -120,12 +120,12 @@ public class TowerButton : MonoBehaviour
 
     private void UpdateSelectedTowerToBuildGround(GameObject selectedTower, float cost, float attackRange)
     {
-        BuildGround ab = GetComponentInParent<BuildGround>();
-        ab.SelectedTowerCost = cost;
-        ab.SelectedTower = selectedTower;
+        BuildGround buildGround = GetComponentInParent<BuildGround>();
+        buildGround.SelectedTowerCost = cost;
+        buildGround.SelectedTower = selectedTower;
         // The radius ring is sized by diameter, so it gets twice the attack radius.
-        ab.UpdateAttackRadiusRing(attackRange * 2);
-        ab.addSignStick.SetActive(false);
-        ab.BuiltSiteState = BuiltSiteStates.occupied;
+        buildGround.UpdateAttackRadiusRing(attackRange * 2);
+        buildGround.addSignStick.SetActive(false);
+        buildGround.BuiltSiteState = BuiltSiteStates.occupied;
     }
 }

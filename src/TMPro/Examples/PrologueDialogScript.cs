@@ -11,14 +11,14 @@ namespace TMPro.Examples
         public GameObject keyboardSound;
 
         private static string dialogue = "Preah Ream, the son of King Tusarot of Ayutyea city, decided to abandon his throne and live in exile in order to fulfil his father's promise. Accompanied him were his beautiful wife, Neang Seda and his  brother, Preah Leak. \nBut then the unfortunate event happened. His wife was kidnapped by the most fearsome asura king, Krong Reap. \nAided by his faithful servants, hanuman and an army of monkeys, Preah Ream began his journey to the city of Langka in order to rescue his wife. \n\nThus started the war between monkeys and asuras.\n\n- THE REAMKER EPIC TALE - \nCambodian version of Indian's Ramayana";
-        private string label01;
+        private string fullText;
         private TMP_Text m_textMeshPro;
 
         void Awake()
         {
             m_textMeshPro = GetComponent<TMP_Text>();
-            string text = label01 = dialogue;
-            m_textMeshPro.text = text;
+            fullText = dialogue;
+            m_textMeshPro.text = fullText;
 
             m_textMeshPro.enableWordWrapping = true;
         }
