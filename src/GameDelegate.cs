@@ -311,7 +311,7 @@ public class GameDelegate : MonoBehaviour
             {
                 relayMessageTM.gameObject.SetActive(true);
             }
-            //Re-fetch Updated The Friend Leaderboard;
+            // Restores the saved Facebook picture and share button
             FBManager.instance.ReloadFBImageAndButton();
         }
         yield return null;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class HealingTrigger : MonoBehaviour {
 
-    //flag if hanuman is healed by Seda
+    //flag if this is Seda's healing power, which heals towers too
     public bool isSedaHealingPower = false;
 
     [SerializeField]

@@ -105,9 +105,9 @@ public class Monkey : MonoBehaviour
                         // GetNearestEnemyInRange via the occupied flag.
                         enemyScript.IsBeingTarget(this.gameObject);
                         // Bosses need a wider stop distance and looser vertical tolerance; the
-                        // hero and other allies get slightly different y tolerance. These values
-                        // are never reset, so after a boss they persist for later non-boss targets
-                        // on non-hero allies.
+                        // hero and other allies get slightly different y tolerance. Only the hero's
+                        // stop distance is reset for a non-boss target; the other values persist
+                        // after a boss.
                         if (name == "Hanuman")
                         {
                             if (enemyScript.isBoss)

@@ -33,7 +33,9 @@ public class MonkeyBtnManager : Singleton<MonkeyBtnManager>
     [SerializeField]
     private GameObject healingPortalPrefab;
 
-    private Transform healingPortalPostion;// Summon Action
+    private Transform healingPortalPostion;
+
+    // Summon Action
     [SerializeField]
     private GameObject minionPrefab;
 
@@ -342,7 +344,7 @@ public class MonkeyBtnManager : Singleton<MonkeyBtnManager>
 
     public void SetTeleportAvailability(bool state)
     {
-        // Makes Teleport button unavailable
+        // Sets whether the Teleport button is available
         if (teleportBtnScript != null)
         {
             if (!teleportBtnScript.IsDisable)

@@ -56,8 +56,8 @@ public class StoreCanvas : MonoBehaviour
     /// <param name="unlockPowerButton">The current button that was pressed.</param>
     public void UnlockPowerButtonClicked(UnlockPowerButton unlockPowerButton)
     {
-        // Clears any previous selection first, so clicking the already selected button deselects
-        // it and the branches below never see a stale selection.
+        // Clears any previous selection first, so the branches below never see a stale selection;
+        // clicking the already selected button selects it again.
         resetButtonAndSelectionState();
 
         // Button has been revealed
@@ -152,8 +152,8 @@ public class StoreCanvas : MonoBehaviour
                     GameDelegate.instance.RegisterToast(toast);
                     Toast toastScript = toast.GetComponent<Toast>();
                     toastScript.Title = "Not Enough Diamond";
-                    // Abs is never needed for sign here since this branch only runs when the
-                    // balance is below the cost; e.g. cost 30, balance 12 gives 18.
+                    // This branch only runs when the balance is below the cost, so Abs turns the
+                    // difference into the shortfall; e.g. cost 30, balance 12 gives 18.
                     int restBalance = Mathf.Abs(GameDelegate.instance.gameData.diamondEarned - selectedUnlockPowerButton.cost);
                     toastScript.Description = "You will need " + restBalance + "  <sprite name=elements_diamond> more to unlock this power";
                 }

@@ -150,8 +150,8 @@ public class Tower : MonoBehaviour
             else
                 isAttacking = false;
 
-            // Checked after arming, so a target leaving range in this frame still takes the shot
-            // armed for it.
+            // Checked after arming: a target that has left range is dropped before Attack, so the
+            // shot armed for it is lost.
             if (Vector2.Distance(transform.position, targetEnemy.transform.position) > currentTowerLevel.AttackRadius)
             {
                 targetEnemy = null;
@@ -338,7 +338,7 @@ public class Tower : MonoBehaviour
     }
 
     /// <summary>
-    /// Mirrors the tower on x so it faces the target; only the sign of the scale changes.
+    /// Mirrors the tower on x so it faces the target.
     /// </summary>
     private void FacingEnemy(float x)
     {
