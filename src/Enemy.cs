@@ -218,10 +218,10 @@ public class Enemy : MonoBehaviour
     {
         // The count is taken before the nulls are removed, so 'occupied' below is based on the
         // list size from before this frame's cleanup.
-        int tempTargetMonkeyTransformCount = targetMonkeyTransforms.Count;
+        int targetMonkeyTransformCount = targetMonkeyTransforms.Count;
 
         //CLEAR OUT MONKEYTRANSFORM THAT TARGET HAS BEEN DELETED
-        for (int i = tempTargetMonkeyTransformCount - 1; i >= 0; i--)
+        for (int i = targetMonkeyTransformCount - 1; i >= 0; i--)
         {
             // A destroyed Transform compares equal to null through Unity's overloaded ==, so this
             // catches defenders that have been destroyed.
@@ -238,7 +238,7 @@ public class Enemy : MonoBehaviour
         //MAKE ENEMIES OCCUPIED WHILE STILL BEING TARGET 
         if (!isBoss)
         {
-            if (tempTargetMonkeyTransformCount >= 1)
+            if (targetMonkeyTransformCount >= 1)
             {            
                 occupied = true;
             }
@@ -593,8 +593,8 @@ public class Enemy : MonoBehaviour
             // The earliest remaining defender in the list becomes the new target.
             mainTarget = targetMonkeyTransforms[0].name;
 
-            Monkey tempTarget = targetMonkeyTransforms[0].gameObject.GetComponent<Monkey>();
-            tempTarget.MainTarget = transform.name;
+            Monkey targetMonkey = targetMonkeyTransforms[0].gameObject.GetComponent<Monkey>();
+            targetMonkey.MainTarget = transform.name;
 
             FacingMonkey(targetMonkeyTransforms[0].position.x);
         }

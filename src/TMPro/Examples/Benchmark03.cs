@@ -25,11 +25,11 @@ namespace TMPro.Examples
                 {
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
-                    TextMeshPro temp = go.AddComponent<TextMeshPro>();
-                    temp.alignment = TextAlignmentOptions.Center;
-                    temp.fontSize = 96;
-                    temp.text = "@";
-                    temp.color = new Color32(255, 255, 0, 255);
+                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
+                    textMeshPro.alignment = TextAlignmentOptions.Center;
+                    textMeshPro.fontSize = 96;
+                    textMeshPro.text = "@";
+                    textMeshPro.color = new Color32(255, 255, 0, 255);
                 }
                 else // Legacy
                 {
