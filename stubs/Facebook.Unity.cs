@@ -35,9 +35,8 @@ namespace Facebook.Unity
     public interface IGraphResult : IResult { Texture2D Texture { get; } }
     public interface IShareResult : IResult { string PostId { get; } }
     public interface IAppRequestResult : IResult { }
-    public interface IAppInviteResult : IResult { }
 
-    class Result : IGraphResult, ILoginResult, IShareResult, IAppRequestResult, IAppInviteResult
+    class Result : IGraphResult, ILoginResult, IShareResult, IAppRequestResult
     {
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
@@ -63,10 +62,10 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; internal set; }
-        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
-        static string TokenFile => Path.Combine(Application.persistentDataPath, "facebook_token");
+        public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+        static string TokenFile { get { return Path.Combine(Application.persistentDataPath, "facebook_token"); } }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;
             if (File.Exists(TokenFile))
@@ -99,7 +98,7 @@ namespace Facebook.Unity
             Debug.Log("[Facebook] logged out " + LocalPlayer.Name + " (" + LocalPlayer.Id + ")");
         }
 
-        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
         {
             var result = new Result();
             string[] parts = query.TrimStart('/').Split('?');
@@ -159,12 +158,12 @@ namespace Facebook.Unity
             callback?.Invoke(new Result());
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, Dictionary<string, object> parameters = null)
         {
             var list = new List<string>();
             if (parameters != null)
                 foreach (var p in parameters) list.Add(p.Key + "=" + p.Value);
-            Debug.Log("[Facebook] app event " + logEvent + (valueToSum.HasValue ? " value " + valueToSum : "") + " {" + string.Join(", ", list) + "}");
+            Debug.Log("[Facebook] app event " + logEvent + " {" + string.Join(", ", list) + "}");
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
@@ -175,10 +174,9 @@ namespace Facebook.Unity
 
         public static class Mobile
         {
-            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
+            public static void AppInvite(Uri appLinkUrl)
             {
                 Debug.Log("[Facebook] app invite sent for " + appLinkUrl);
-                callback?.Invoke(new Result());
             }
         }
     }

@@ -21,7 +21,6 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; } = new List<string>();
         public List<string> Keywords { get; } = new List<string>();
 
         public class Builder
@@ -30,7 +29,6 @@ namespace GoogleMobileAds.Api
 
             public Builder AddTestDevice(string deviceId)
             {
-                request.TestDevices.Add(deviceId);
                 return this;
             }
 

@@ -1,5 +1,5 @@
-// Stands in for Unity Analytics (namespace UnityEngine.Analytics): custom events are recorded in
-// a public list and printed, as are the user's gender and birth year; nothing is sent.
+// Stands in for Unity Analytics (namespace UnityEngine.Analytics): custom events, the user's gender
+// and birth year are printed; nothing is sent.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -8,9 +8,6 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        /// <summary>Every custom event sent, in order (parameters null when none were given).</summary>
-        public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
-
         public static void CustomEvent(string customEventName)
         {
             CustomEvent(customEventName, null);
@@ -18,7 +15,6 @@ namespace UnityEngine.Analytics
 
         public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
             var list = new List<string>();
             if (eventData != null)
                 foreach (var p in eventData) list.Add(p.Key + "=" + p.Value);

@@ -37,7 +37,7 @@ namespace UnityEngine
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
         [NonSerialized] string current;
         [NonSerialized] float stateTime;
-        /// <summary>Every trigger set, in order, for the host to read.</summary>
+        /// <summary>Every trigger set, in order, for the tests to read.</summary>
         [NonSerialized] public readonly List<string> triggersSet = new List<string>();
 
         public AnimationClipInfo AddClip(string state, float length, bool loop = true, string next = null)
@@ -75,7 +75,7 @@ namespace UnityEngine
         internal static void UpdateAll()
         {
             foreach (Animator a in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).ToList())
-                if (a.enabled && !a.destroyed) a.Advance(a.updateMode == AnimatorUpdateMode.UnscaledTime ? StandIn.FrameTime : Time.deltaTime);
+                if (a.enabled && !a.destroyed) a.Advance(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
         }
 
         void Advance(float dt)
@@ -101,7 +101,7 @@ namespace UnityEngine
             if (!clips.TryGetValue(state, out AnimationClipInfo clip)) return;
             foreach (var ev in clip.events.ToList())
             {
-                if (!(ev.time > from && ev.time <= to) && !(from < 0 && ev.time == 0)) continue;
+                if (!(ev.time > from && ev.time <= to)) continue;
                 if (current != state || destroyed || !gameObject.activeInHierarchy) return;
                 if (ev.message != null) gameObject.SendMessage(ev.message);
                 else

@@ -28,7 +28,7 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform Platform { get { return Application.platform; } set { Application.platform = value; } }
-        public static string DataPath { get { return Application.persistentDataPath; } set { Application.dataPath = value; PlayerPrefs.Unload(); } }
+        public static string DataPath { get { return Application.persistentDataPath; } set { Application.persistentPath = value; PlayerPrefs.Unload(); } }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         /// <summary>Loads a scene at once, as the player's first scene is loaded.</summary>
@@ -67,15 +67,16 @@ namespace UnityEngine
             Engine.invokes.Clear();
             Engine.destroys.Clear();
             Engine.pendingKeys.Clear();
+            Engine.fixedAccumulator = 0;
             Physics2D.Reset();
             SceneManagement.SceneManager.activeScene = default(SceneManagement.Scene);
             Resources.registered.Clear();
             scenes.Clear();
-            Time.time = Time.unscaledTime = Time.levelLoadTime = 0;
+            Time.time = Time.levelLoadTime = 0;
             Time.timeScale = 1;
             Input.mouse = Vector3.zero;
             Engine.nextHeld = false;
-            for (int i = 0; i < 3; i++) Input.held[i] = Input.down[i] = Input.up[i] = false;
+            Input.held = Input.down = Input.up = false;
             Input.touchList.Clear();
             EventSystems.EventSystem.pointerOverUI = false;
             PlayerPrefs.Unload();
@@ -98,7 +99,7 @@ namespace UnityEngine
         internal static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
         internal static bool nextHeld;
         internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
-        static float fixedAccumulator;
+        internal static float fixedAccumulator;
 
         internal static IEnumerable<GameObject> SceneObjects()
         {
@@ -141,7 +142,7 @@ namespace UnityEngine
             try
             {
                 object result = m.Invoke(mb, callArgs);
-                if (result is IEnumerator e && (name == "Start" || name == "OnMouseUp" || name == "OnMouseDown")) StartCoroutine(mb, e);
+                if (result is IEnumerator e && name == "Start") StartCoroutine(mb, e);
                 return result;
             }
             catch (TargetInvocationException ex)
@@ -241,9 +242,8 @@ namespace UnityEngine
             Transform ct = copy.transform;
             if (parent != null) ct.SetParent(parent, false);
             if (position.HasValue) ct.position = position.Value;
-            else ct.localPosition = source.transform.localPosition;
             if (rotation.HasValue) ct.rotation = rotation.Value;
-            if (!copy.isPrefab && !building && copy.activeInHierarchy) Activate(copy);
+            if (copy.activeInHierarchy) Activate(copy);
             return original is GameObject ? copy : map[original];
         }
 
@@ -284,7 +284,7 @@ namespace UnityEngine
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
             Type vt = value.GetType();
-            if (vt.IsPrimitive || vt.IsEnum || value is string || vt.IsValueType || value is IDictionary) return value;
+            if (vt.IsValueType || value is string || value is IDictionary) return value;
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(vt.GetElementType(), array.Length);
@@ -437,16 +437,10 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.frameDelta = StandIn.FrameTime * Time.timeScale;
-            Time.unscaledTime += StandIn.FrameTime;
             // Input edges for this frame.
-            for (int i = 0; i < 3; i++)
-            {
-                bool was = Input.held[i];
-                bool now = i == 0 && nextHeld;
-                Input.down[i] = !was && now;
-                Input.up[i] = was && !now;
-                Input.held[i] = now;
-            }
+            Input.down = !Input.held && nextHeld;
+            Input.up = Input.held && !nextHeld;
+            Input.held = nextHeld;
             Input.keysDown.Clear();
             Input.keysDown.UnionWith(pendingKeys);
             pendingKeys.Clear();

@@ -60,7 +60,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
-    /// <summary>Rotations about z only, as a 2D game uses them.</summary>
+    /// <summary>Carried only: nothing is rotated by it.</summary>
     public struct Quaternion
     {
         public float x, y, z, w;

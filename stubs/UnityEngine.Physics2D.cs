@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics (namespace UnityEngine): box and circle colliders, the point
 // raycast the game uses to find what lies under a tap, trigger enter/exit messages each fixed step,
-// and the OnMouseDown/OnMouseUp messages of a press over a collider.
+// and the OnMouseUp message of a press over a collider.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,7 +107,7 @@ namespace UnityEngine
                 if (mb.enabled && !mb.destroyed && self.gameObject.activeInHierarchy) Engine.Send(mb, message, other);
         }
 
-        /// <summary>A press over a collider (front-most) gets OnMouseDown, and OnMouseUp on release.</summary>
+        /// <summary>A press over a collider (front-most) gets OnMouseUp on release.</summary>
         internal static void MouseEvents()
         {
             Camera cam = Camera.main;
@@ -115,7 +115,6 @@ namespace UnityEngine
             if (Input.GetMouseButtonDown(0))
             {
                 pressed = Under(cam.ScreenToWorldPoint(Input.mousePosition), ~(1 << 2));
-                if (pressed != null) Tell(pressed, null, "OnMouseDown");
             }
             if (Input.GetMouseButtonUp(0) && pressed != null)
             {

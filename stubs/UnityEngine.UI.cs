@@ -31,11 +31,8 @@ namespace UnityEngine.Events
         {
             foreach (PersistentCall call in persistentCalls.ToList())
             {
-                if (call.target == null) continue;
-                var method = Engine.FindMethod(call.target.GetType(), call.methodName, call.argument == null ? 0 : 1);
-                if (method == null) { Debug.LogError("No method " + call.methodName + " on " + call.target); continue; }
-                try { method.Invoke(call.target, call.argument == null || method.GetParameters().Length == 0 ? new object[0] : new object[] { call.argument }); }
-                catch (System.Reflection.TargetInvocationException ex) when (call.target is MonoBehaviour mb) { Engine.Report(mb, call.methodName, ex.InnerException); }
+                if (call.target != null && call.target is MonoBehaviour mb)
+                    Engine.Send(mb, call.methodName, call.argument == null ? new object[0] : new[] { call.argument });
             }
             foreach (Action a in listeners.ToList()) a();
         }

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (namespace UnityEngine): the object model, the player loop, time,
-// input, camera, 2D physics triggers and raycasts, the animator, resources, PlayerPrefs and the
-// application facts that the game's scripts use. A plain replacement written from those scripts'
+// Stand-in for the Unity engine (namespace UnityEngine): the object model, time, input, camera,
+// resources, PlayerPrefs and the application facts that the game's scripts use; the player loop,
+// math, 2D physics and the animator are in the files beside it. A plain replacement written from those scripts'
 // calls; nothing is drawn and nothing sounds. The host drives it through StandIn.
 using System;
 using System.Collections;
@@ -68,9 +68,8 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type == typeof(GameObject)) return go;
-                foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+                Component c = go.GetComponent(type);
+                if (c != null) return c;
             }
             return null;
         }
@@ -150,10 +149,9 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>(false);
             return all.Length > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -252,8 +250,8 @@ namespace UnityEngine
         public float progress { get { return progressValue; } }
     }
 
-    /// <summary>Position follows the parents; rotation and scale stay local.</summary>
-    public class Transform : Component, IEnumerable
+    /// <summary>Position follows the parents; rotation stays local; lossyScale multiplies the parents' scales.</summary>
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -277,7 +275,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform parent { get { return parentTransform; } }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -319,7 +317,6 @@ namespace UnityEngine
             return t;
         }
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public static class Debug
@@ -333,7 +330,6 @@ namespace UnityEngine
         internal static float fixedStepDelta = -1;
         internal static float frameDelta;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get { return StandIn.FrameTime; } }
         public static float deltaTime { get { return fixedStepDelta >= 0 ? fixedStepDelta : frameDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -346,15 +342,15 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static string dataPath;
+        internal static string persistentPath;
         public static string persistentDataPath
         {
             get
             {
-                if (dataPath == null)
-                    dataPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.Combine(Directory.GetCurrentDirectory(), "SaveData");
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
+                if (persistentPath == null)
+                    persistentPath = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.Combine(Directory.GetCurrentDirectory(), "SaveData");
+                Directory.CreateDirectory(persistentPath);
+                return persistentPath;
             }
         }
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
@@ -424,13 +420,13 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector3 mouse;
-        internal static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        internal static bool held, down, up;
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition { get { return mouse; } }
-        public static bool GetMouseButton(int button) { return held[button]; }
-        public static bool GetMouseButtonDown(int button) { return down[button]; }
-        public static bool GetMouseButtonUp(int button) { return up[button]; }
+        public static bool GetMouseButton(int button) { return button == 0 && held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
@@ -539,8 +535,7 @@ namespace UnityEngine
     }
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture == null ? "" : texture.name }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
     }
     public class Material : Object
