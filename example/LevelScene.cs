@@ -8,7 +8,6 @@ using TMPro.Examples;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public static class LevelScene
 {
@@ -23,7 +22,7 @@ public static class LevelScene
         new Row(new[] { 3, 3, 4 },  2,    5,  40, 9,   200, 16, 3,      320, 120, 12),
         new Row(new[] { 4, 8, 4 },  2,    6,  45, 9,   230, 17, 3,      340, 130, 13),
         new Row(new[] { 4, 4, 1 },  2,    6,  50, 10,  260, 18, 4,      360, 140, 14),
-        new Row(new[] { 3, 3 },     2,    5,  40, 8,   300, 15, 3,      500, 150, 15),
+        new Row(new[] { 3, 3 },     2,    5,  40, 8,   300, 15, 0,      500, 150, 15),
     };
 
     static readonly Vector2[][] PathPoints =
@@ -120,8 +119,7 @@ public static class LevelScene
         var gameManager = gameManagerObject.AddComponent<GameManager>();
         UiPrefabs.Button("PauseButton", canvas.transform, "Pause", gameManager, "PauseCurrentLevel");
         Button speed = UiPrefabs.Button("SpeedButton", canvas.transform, "Speed", gameManager, "SpeedUpGamePlay");
-        var speedText = Build.Obj("SpeedText", speed.transform).AddComponent<TextMeshProUGUI>();
-        speedText.text = ">>";
+        TextMeshProUGUI speedText = UiPrefabs.Tmp("SpeedText", speed.transform, ">>");
 
         GameObject[] towers = { AnimatedTowerPrefab("MonkeyTower", 1, proType.arrow, 10, 1f, 2.8f),
                                 AnimatedTowerPrefab("SageTower", 2, proType.ice, 8, 1.2f, 2.5f),
@@ -144,7 +142,7 @@ public static class LevelScene
         Build.Add<GameManager>(gameManagerObject, ("currentLevel", level),
             ("totalWaves", row.Waves.Length), ("maxEnemiesOnScreen", row.MaxOnScreen), ("totalEnemiesPerWave", row.Waves),
             ("enemies", waveEnemies), ("enemyBossPrefab", boss),
-            ("enemyBossMinioinPrefab", story ? new GameObject[0] : Enumerable.Repeat(minion, row.Minions).ToArray()),
+            ("enemyBossMinioinPrefab", Enumerable.Repeat(minion, row.Minions).ToArray()),
             ("paths", paths), ("spawnButtonScripts", spawnButtons.ToArray()),
             ("godPowerManager", godPowers), ("canVas", canvas.GetComponent<Canvas>()), ("dimBlack", dimBlack),
             ("kingTowerScript", king), ("playerHealthLabel", health), ("enemyKilledLabel", kills), ("currentWaveLabel", wave),
@@ -346,12 +344,15 @@ public static class LevelScene
 
     static GameObject MagicProjectilePrefab(string name, int strength)
     {
-        GameObject go = Build.Obj(name);
-        go.tag = "EnemyMagicProjectile";
-        go.AddComponent<SpriteRenderer>();
-        Build.Circle(go, 0.25f);
-        Build.Add<MagicProjectile>(go, ("attackStrength", strength), ("speed", 4f));
-        return go;
+        return Build.Prefab(() =>
+        {
+            GameObject go = Build.Obj(name);
+            go.tag = "EnemyMagicProjectile";
+            go.AddComponent<SpriteRenderer>();
+            Build.Circle(go, 0.25f);
+            Build.Add<MagicProjectile>(go, ("attackStrength", strength), ("speed", 4f));
+            return go;
+        });
     }
 
     static GameObject ProjectilePrefab(string name, proType type, int strength, float speed, float radius = 0.2f)
@@ -570,7 +571,7 @@ public static class LevelScene
         });
     }
 
-    static MonkeyBtnManager Hero(Transform canvas, GameObject xground, out GameObject heroButton, out GameObject heroPowers)
+    static void Hero(Transform canvas, GameObject xground, out GameObject heroButton, out GameObject heroPowers)
     {
         List<MonkeyLevel> heroLevels = Levels.Select(r => Data<MonkeyLevel>(("health", r.HeroHealth), ("attackStrength", r.HeroAttack))).ToList();
         List<MonkeyLevel> minionLevels = Levels.Select(r => Data<MonkeyLevel>(("health", r.HeroHealth / 2), ("attackStrength", r.HeroAttack / 2))).ToList();
@@ -625,7 +626,6 @@ public static class LevelScene
             ("iceBurst", new[] { Burst("SummonBurst1", null), Burst("SummonBurst2", null) }), ("audioPlayer", audio),
             ("summoningSound", Build.Clip("Summoning")), ("teleportSound", Build.Clip("Teleport")), ("healingSound", Build.Clip("Healing")),
             ("berserkSound", Build.Clip("Berserk")), ("dizzySound", Build.Clip("Dizzy")), ("reviveSound", Build.Clip("Revive")));
-        return manager;
     }
 
     // ------------------------------------------------------------------ scene helpers, tutorial, story
@@ -728,8 +728,7 @@ public static class LevelScene
 
         GameObject creditRoll = Build.Obj("CreditRoll", active: false);
         creditRoll.AddComponent<Canvas>();
-        GameObject credits = Build.Obj("Credits", creditRoll.transform);
-        credits.AddComponent<TextMeshProUGUI>().text = "Thanks for playing!";
+        GameObject credits = UiPrefabs.Tmp("Credits", creditRoll.transform, "Thanks for playing!").gameObject;
         Build.Add<CreditRollTeleType>(credits, ("audioPlayers", new[] { music }));
 
         foreach (GameObject dock in docks) dock.SetActive(false);
