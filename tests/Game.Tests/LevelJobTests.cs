@@ -9,17 +9,6 @@ using Xunit;
 
 public class LevelJobTests
 {
-    /// <summary>Fresh save, main menu, Start, Level n (and OK on level 1's tutorial).</summary>
-    private static GameManager GoToLevel(int n)
-    {
-        Play.Start();
-        Play.ToMain();
-        Play.Run("press StartButton", "wait 3", "press Level" + n + "Button", "wait 3");
-        if (n == 1) Play.Run("press TutorialOkButton");
-        Assert.Equal("Level" + n, Play.Scene);
-        return GameManager.instance;
-    }
-
     /// <summary>Drag-and-drops an Essey Tower onto each site ("x y").</summary>
     private static void Defend(params string[] sites)
     {
@@ -29,7 +18,7 @@ public class LevelJobTests
     [Fact]
     public void J6_WavesSpawnOnTheirPathUnderTheCap_NextWaveAfterTheLastEnemy_ThenMinionsAndBoss()
     {
-        GameManager gm = GoToLevel(2);
+        GameManager gm = Play.ToLevel(2);
         gm.maxEnemiesOnScreen = 3;   // level 2's waves are 3 and 4 enemies: the cap binds in wave 2
         GameObject button1 = Play.Find("SpawnButton1"), button2 = Play.Find("SpawnButton2");
         Assert.True(button1.activeSelf);
@@ -72,7 +61,8 @@ public class LevelJobTests
     [Fact]
     public void J7_EnemiesWalkTheirWaypoints_StrikeTheKing_HisFallShowsTheLossDialog()
     {
-        GameManager gm = GoToLevel(1);
+        GameManager gm = Play.ToLevel(1);
+        Play.Run("press TutorialOkButton");
         Vector3[] lane = Play.Find("Path1Lane1").GetComponentsInChildren<Waypoint>().Select(w => w.transform.position).ToArray();
         var closest = lane.Select(_ => float.MaxValue).ToArray();
         Enemy first = null;
@@ -109,7 +99,7 @@ public class LevelJobTests
     [Fact]
     public void J8_KingTowerShootsTheNearestEnemyInRangeOnItsCooldown_HitsLowerHealth_DeadEnemyCountedAndRemoved()
     {
-        GameManager gm = GoToLevel(2);
+        GameManager gm = Play.ToLevel(2);
         Tower king = gm.kingTowerScript;
         var arrows = new HashSet<GameObject>();
         var shots = new List<float>();
@@ -146,7 +136,8 @@ public class LevelJobTests
     [Fact]
     public void J9_KillingTheBossWins_StarsScoreDiamondsSaved_NextLevelOpens_NextLoadsIt()
     {
-        GameManager gm = GoToLevel(1);
+        GameManager gm = Play.ToLevel(1);
+        Play.Run("press TutorialOkButton");
         GameData data = GameDelegate.instance.gameData;
         int diamonds = data.diamondEarned;
         Assert.False(data.levels[2]);
@@ -173,16 +164,11 @@ public class LevelJobTests
     [Fact]
     public void J10_BuildPanel_LockedTowerInert_PowerBuildsOrBuzzes_SellAndCloseButtons_DragAndDrop()
     {
-        GameManager gm = GoToLevel(2);
+        GameManager gm = Play.ToLevel(2);
         Transform site = Play.Find("BuildSite2").transform;   // at (-1, -0.5)
         GameObject buildPanel = site.Find("BuildPanel").gameObject, sellPanel = site.Find("SellPanel").gameObject;
-        var console = Console.Out;
-        var log = new System.IO.StringWriter();
-        Console.SetOut(log);
-        string shown;
-        try { shown = Play.Run("click -1 -0.5", "wait 0.1", "show"); }
-        finally { Console.SetOut(console); }
-        Assert.DoesNotContain("Exception", log.ToString());   // no drag tower chosen
+        string shown = Play.Log("click -1 -0.5", "wait 0.1", "show");
+        Assert.DoesNotContain("Exception", shown);   // no drag tower chosen
         Assert.True(buildPanel.activeSelf);
         Assert.Contains("BuildMonkeyTower: Monkey Tower", shown);
         Assert.Contains("BuildSageTowerLock: locked", shown);
@@ -233,7 +219,7 @@ public class LevelJobTests
     [Fact]
     public void J11_PowerBarFillsAtTheLevelRateUpToOne_TowersSpendIt_SaleAddsHalfTheRefund()
     {
-        GameManager gm = GoToLevel(5);
+        GameManager gm = Play.ToLevel(5);
         Image bar = Play.Get<Image>("PowerBar");
         float power = gm.CurrentPowerUp;
         Play.Run("wait 10");

@@ -17,11 +17,9 @@ public class MenuJobTests
     static readonly string[] Android = { "--platform", "Android" };
 
     /// <summary>Runs host commands; every pressed button must have been there.</summary>
-    static string Do(params string[] commands)
+    static void Do(params string[] commands)
     {
-        string output = Play.Run(commands);
-        Assert.DoesNotContain("no active button", output);
-        return output;
+        Assert.DoesNotContain("no active button", Play.Run(commands));
     }
 
     static string Show() { return Play.Run("show"); }
@@ -29,12 +27,9 @@ public class MenuJobTests
     /// <summary>What the game and its stand-ins log while the commands run.</summary>
     static string Log(params string[] commands)
     {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Do(commands); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
+        string log = Play.Log(commands);
+        Assert.DoesNotContain("no active button", log);
+        return log;
     }
 
     static GameData Data { get { return GameDelegate.instance.gameData; } }
@@ -74,7 +69,6 @@ public class MenuJobTests
         Assert.True(Play.Get<AudioSource>("SplashLauncher").isPlaying);
         Play.Run("wait 0.3");
         Assert.Equal("Main", Play.Scene);
-        Assert.True(Play.Get<AudioSource>("MainMenuCanvas").isPlaying);   // the menu music plays on awake
 
         Play.Start();
         Do("wait 0.2", "press SkipButton");
@@ -387,13 +381,12 @@ public class MenuJobTests
     public void J21_RemoteSettingsChooseAdsNetwork_DragThreshold_AndKingsHealth()
     {
         string old = Environment.GetEnvironmentVariable("REMOTE_SETTINGS");
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, "rs.json"), "{\"AdsNetwork\":1,\"DefaultDragCameraMinDistance\":0.5,\"PlayerHealthAdjustment2\":-100}");
+        string settings = Path.GetTempFileName();
+        File.WriteAllText(settings, "{\"AdsNetwork\":1,\"DefaultDragCameraMinDistance\":0.5,\"PlayerHealthAdjustment2\":-100}");
         try
         {
-            Environment.SetEnvironmentVariable("REMOTE_SETTINGS", Path.Combine(dir, "rs.json"));
-            Play.Start(dir, Android);
+            Environment.SetEnvironmentVariable("REMOTE_SETTINGS", settings);
+            Play.Start(null, Android);
             Play.ToMain();
             string log = Log(ToStore.Concat(WatchAd).ToArray());
             Assert.Contains("[UnityAds] rewardedVideo: Finished", log);

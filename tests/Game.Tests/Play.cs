@@ -35,6 +35,28 @@ public static class Play
         Assert.Equal("Main", Scene);
     }
 
+    /// <summary>Fresh save, main menu, Start, Level n; setup may change the saved game first.</summary>
+    public static GameManager ToLevel(int n, Action<GameData> setup = null)
+    {
+        Start();
+        ToMain();
+        setup?.Invoke(GameDelegate.instance.gameData);
+        Run("press StartButton", "wait 3", "press Level" + n + "Button", "wait 3");
+        Assert.Equal("Level" + n, Scene);
+        return GameManager.instance;
+    }
+
+    /// <summary>Runs commands; returns what they printed interleaved with the game's log.</summary>
+    public static string Log(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { foreach (string command in commands) Host.Execute(command, log); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     public static GameObject Find(string name) { return StandIn.Objects().FirstOrDefault(g => g.name == name); }
     public static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
 }

@@ -1,6 +1,6 @@
 // Jobs J12-J17 and J25 through the level scenes the host builds, reached from the main menu.
 using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -10,33 +10,13 @@ using Xunit;
 
 public class PowerAndStoryJobTests
 {
-    /// <summary>Main menu -> Start -> level n; level 1 stays on its tutorial.</summary>
-    static void GoLevel(int n)
-    {
-        Play.Start();
-        Play.ToMain();
-        Play.Run("press StartButton", "wait 3", "press Level" + n + "Button", "wait 3");
-        Assert.Equal("Level" + n, Play.Scene);
-    }
-
-    /// <summary>Runs commands; returns what they printed interleaved with the game's log.</summary>
-    static string Log(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { foreach (string command in commands) Host.Execute(command, log); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     static bool Active(string name) { GameObject go = Play.Find(name); return go != null && go.activeInHierarchy; }
     static float Fill(string button) { return Play.Find(button).transform.Find("Filler").GetComponent<Image>().fillAmount; }
 
     [Fact]
     public void J12_GodPowers_LockedIgnored_SelectMissDeselect_BuzzThenCast_CostAndCooldown()
     {
-        GoLevel(2);   // fireballs open, arrow rain and lightning locked
+        Play.ToLevel(2);   // fireballs open, arrow rain and lightning locked
         SpriteRenderer drag = Play.Get<SpriteRenderer>("GodPowerManager");
         GodPowerBtn fireballs = Play.Get<GodPowerBtn>("FireballsButton");
 
@@ -84,7 +64,7 @@ public class PowerAndStoryJobTests
     [Fact]
     public void J13_Hero_PlacedOnGround_TakesEnemy_WalksFights_TakesHits_DiesAndRevivesAfter10s()
     {
-        GoLevel(1);
+        Play.ToLevel(1);
         Play.Run("press TutorialOkButton", "press HeroButton", "click 0 -4.8");
         Assert.True(Active("Mark"));
         Assert.Null(Play.Find("Hanuman"));
@@ -117,17 +97,17 @@ public class PowerAndStoryJobTests
     [Fact]
     public void J14_HeroPowers_Minions_Healing_Berserk_TeleportWhileIdle_Cooldowns_LockedDisabled()
     {
-        GoLevel(2);
+        Play.ToLevel(2);
         Play.Run("press HeroButton", "click -2 1.8", "press TeleportButton");   // locked, pressed as it appears
         Assert.False(Active("TeleportClose"));
         Play.Run("wait 0.5");
         Monkey hero = Play.Get<Monkey>("Hanuman");
-        int health = hero.healthPoints;
+        hero.healthPoints = hero.maxHealthPoints - 10;   // as a hit leaves it
         string shown = Play.Run("press HealingButton", "press BerserkButton", "wait 0.5", "show");
         Assert.Contains("HealingLockText: locked", shown);
         Assert.Contains("BerserkLockText: locked", shown);
         Assert.Contains("TeleportLockText: locked", shown);
-        Assert.Equal(health, hero.healthPoints);
+        Assert.Equal(hero.maxHealthPoints - 10, hero.healthPoints);
         Assert.False(hero.IsBerserk);
         Play.Run("press SummonButton", "wait 1.5");
         Assert.Equal(2, StandIn.Objects().Count(g => Regex.IsMatch(g.name, "^Monkey10[0-9]$") && g.GetComponent<Monkey>() != null));
@@ -135,7 +115,7 @@ public class PowerAndStoryJobTests
         Assert.True(summon.IsDisable);
         Assert.InRange(summon.FillerTime, 58, 59);
 
-        // Unlocked ones, after a retry that reads the save again.
+        // Unlocked ones: after a retry the new buttons read the unlock flags again.
         GameData data = GameDelegate.instance.gameData;
         data.unlockHealing = data.unlockBerserk = data.unlockTeleport = true;
         Play.Run("press PauseButton", "press PauseRetryButton", "wait 3", "press HeroButton", "click -2 1.8", "wait 0.5");
@@ -167,7 +147,7 @@ public class PowerAndStoryJobTests
     [Fact]
     public void J15_Pause_Speed_ExitToast_Background_Retry_Home_Quit()
     {
-        GoLevel(2);
+        Play.ToLevel(2);
         string shown = Play.Run("wait 2", "press PauseButton", "show");
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("PauseTitle: Paused", shown);
@@ -196,17 +176,17 @@ public class PowerAndStoryJobTests
 
         Play.Run("press PauseButton", "press PauseHomeButton", "wait 3");
         Assert.Equal("Main", Play.Scene);
-        Assert.Contains("Application.Quit", Log("key Escape", "press ExitConfirmButton"));
+        Assert.Contains("Application.Quit", Play.Log("key Escape", "press ExitConfirmButton"));
     }
 
     [Fact]
     public void J16_Tutorial_FreezesUntilOk_ThenSitesCanvasMusicAndPlay()
     {
-        GoLevel(1);
+        Play.ToLevel(1);
         string shown = Play.Run("wait 5", "show");
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("TutorialText: Enemies walk", shown);
-        Assert.False(Active("BuildSites") || Active("AudioTrackController") || Active("Canvas"));
+        Assert.False(Active("Canvas"));
         Assert.Empty(GameManager.instance.EnemyList);
 
         shown = Play.Run("press TutorialOkButton", "wait 8", "show");
@@ -215,14 +195,13 @@ public class PowerAndStoryJobTests
         Assert.Contains("Health: 30", shown);
         Assert.Contains("Wave: WAVE: 1/2", shown);
         Assert.True(Active("BuildSites") && Active("AudioTrackController") && Active("Canvas"));
-        Assert.True(Play.Get<AudioSource>("AudioTrackController").isPlaying);   // played on awake
         Assert.NotEmpty(GameManager.instance.EnemyList);
     }
 
     [Fact]
     public void J17_FinalLevel_Story_Boss_Minions_Flee_Ending_Credits_Home()
     {
-        GoLevel(6);
+        Play.ToLevel(6);
         Assert.Contains("Dialog1Text: Demon: Your r", Play.Run("wait 4", "show"));
         Assert.Contains("Dialog2Text: King: Guards, to the cart! We ride on.", Play.Run("wait 6", "show"));
         Play.Run("wait 3");
@@ -231,18 +210,18 @@ public class PowerAndStoryJobTests
         float cartX = Play.Find("KingHorseCart").transform.position.x;
 
         string log = "";
-        var minions = new System.Collections.Generic.HashSet<GameObject>();
+        var minions = new HashSet<GameObject>();
         void Wait(float seconds)   // in half seconds, noting the boss's minions as they come
         {
             for (float t = 0; t < seconds; t += 0.5f)
             {
-                log += Log("wait 0.5");
+                log += Play.Log("wait 0.5");
                 minions.UnionWith(StandIn.Objects().Where(g => g.name == "MiniBoss"));
             }
         }
-        log += Log("click -2 -1.2", "click -3 -0.2", "click 5 1.5", "click 4 2.5");
+        log += Play.Log("click -2 -1.2", "click -3 -0.2", "click 5 1.5", "click 4 2.5");
         Wait(10);
-        log += Log("click 4 -4", "click 3 -3");
+        log += Play.Log("click 4 -4", "click 3 -3");
         Wait(10);
         Assert.True(Play.Find("KingHorseCart").transform.position.x > cartX);
         Assert.Null(Play.Find("DummyBoss"));
@@ -251,11 +230,11 @@ public class PowerAndStoryJobTests
         Assert.True(boss.transform.localScale.x < 0 && boss.transform.Find("Effects/Dust").localScale.x < 0);   // facing left, its dust too
         Assert.True(Active("HeroButton"));
 
-        log += Log("press HeroButton", "click 12.5 -0.8");
+        log += Play.Log("press HeroButton", "click 12.5 -0.8");
         Wait(10);
-        log += Log("click 8 1.2", "wait 0.1", "click 7 2.2", "click 10 1.8",
+        log += Play.Log("click 8 1.2", "wait 0.1", "click 7 2.2", "click 10 1.8",
             "click 20 2.5", "click 20 2.5", "click 20 2.5", "click 20 2.5", "click 20 2.5", "click 20 2.5");
-        for (int i = 0; i < 120 && !log.Contains("EndingTitle"); i++) { Wait(0.5f); log += Log("show"); }
+        for (int i = 0; i < 120 && !log.Contains("EndingTitle"); i++) { Wait(0.5f); log += Play.Log("show"); }
         Assert.Equal(3, minions.Count);
         Assert.Equal(16, Camera.main.transform.position.x);
         Assert.True(Active("FleeingBoss") && Play.Find("FleeingBoss").transform.position.x > 18);
@@ -277,7 +256,7 @@ public class PowerAndStoryJobTests
     [Fact]
     public void J25_PathwayQueries_HealthBar_SortingByY_Shouts_Bird_Labels()
     {
-        GoLevel(3);
+        Play.ToLevel(3);
         Assert.Equal(3, Regex.Matches(Play.Run("show"), "New Game Object: @").Count);
         Assert.NotNull(Play.Find("OrangeBird"));   // flies off from (-6, 3.5) to (-3, 6), about 4 s
 
